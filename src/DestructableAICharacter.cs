@@ -329,7 +329,7 @@ public class DestructableAICharacter : DestructableCharacter {
         yield return new WaitForSeconds(0.3f);
         soundManager.PlayUnitSound(UnitSoundManager.UnitSoundType.weapon);
 
-        if (weapons[currentWeapon].type == WeaponInfo.WeaponType.Projectile)
+        if (weapons[currentWeapon].type == Weapon.WeaponType.ranged)
         {
             // figure out what direction we are facing
 
@@ -619,7 +619,7 @@ public class DestructableAICharacter : DestructableCharacter {
 
             if (!myTarget.isDead)
             {
-                if (weapons[currentWeapon].type == WeaponInfo.WeaponType.Projectile)
+                if (weapons[currentWeapon].type == Weapon.WeaponType.ranged)
                 {
                     if(myTargetManager.CanSee(myTarget.transform))
                     {

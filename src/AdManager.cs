@@ -1,0 +1,101 @@
+using UnityEngine;
+
+/// <summary>
+/// Rewarded videos through Supersonic. ShowRewardedAd reports the outcome to AdRewards (the
+/// in-level reward video), ShowRewardedAdLife to GameManager (the revive video). Kept across scenes.
+/// </summary>
+public class AdManager : MonoBehaviour {
+	public static AdManager instance;
+
+	public bool forLife;
+	public bool rewarded;
+
+	void Awake(){
+		if(instance && instance != this){
+			Destroy(gameObject);
+			return;
+		}
+		instance = this;
+		DontDestroyOnLoad(gameObject);
+
+		SupersonicEvents.onRewardedVideoAdRewardedEvent += OnRewarded;
+		SupersonicEvents.onRewardedVideoAdClosedEvent += OnClosed;
+		SupersonicEvents.onRewardedVideoAdShowFailedEvent += OnShowFailed;
+	}
+
+	public void CacheReward(){
+		Supersonic.Agent.loadRewardedVideo();
+	}
+
+	public void ShowRewardedAd(){
+		Show(false);
+	}
+
+	public void ShowRewardedAdLife(){
+		Show(true);
+	}
+
+	void Show(bool life){
+		forLife = life;
+		rewarded = false;
+		if(Supersonic.Agent.isRewardedVideoAvailable()){
+			Supersonic.Agent.showRewardedVideo();
+		}
+		else{
+			OnShowFailed("not available");
+		}
+	}
+
+	void OnRewarded(){
+		// a listener left by an AdManager that is gone does nothing
+		if(instance != this){
+			return;
+		}
+		rewarded = true;
+		SendWatched();
+		if(forLife){
+			GameManager.instance.AddSuccess();
+		}
+		else{
+			AdRewards.instance.AddSuccess();
+		}
+	}
+
+	void OnClosed(){
+		if(instance != this || rewarded){
+			return;
+		}
+		if(forLife){
+			GameManager.instance.ADClosed();
+		}
+		else{
+			AdRewards.instance.ADClosed();
+		}
+	}
+
+	void OnShowFailed(string error){
+		if(instance != this){
+			return;
+		}
+		if(forLife){
+			GameManager.instance.ADFailed();
+		}
+		else{
+			AdRewards.instance.ADFailed();
+		}
+	}
+
+	void SendWatched(){
+		if(!AnalyticsManager.instance || !GPGManager.instance || !GameManager.instance){
+			return;
+		}
+		LevelInfo info = GameManager.instance.levelInfo;
+		AnalyticsManager.instance.SendWatchedAd(info.stage, info.level);
+		if(forLife){
+			AnalyticsManager.instance.SendWatchedAdDeath(info.id);
+		}
+		else{
+			AnalyticsManager.instance.SendWatchedAdAmmo(info.id);
+		}
+	}
+}

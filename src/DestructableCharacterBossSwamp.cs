@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The swamp's boss; TriggerSwampBossZone holds it.
+/// </summary>
+public class DestructableCharacterBossSwamp : DesructaleCharacterBoss {
+}

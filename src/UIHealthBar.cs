@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A pooled health bar kept over an enemy (des) by its owner's FixedUpdate.
+/// </summary>
+public class UIHealthBar : MonoBehaviour {
+
+	public DestructableAICharacter myUnit;
+	public Destructable des;
+	public Image fill;
+	public float health = 1f;
+	public Vector3 offset = new Vector3(0f, 2f, 0f);
+
+	public void SetHealth(float percent)
+	{
+		health = percent;
+		if (fill)
+		{
+			fill.fillAmount = percent;
+		}
+	}
+
+	public void SetPosiition()
+	{
+		if (des)
+		{
+			transform.position = des.transform.position + offset;
+		}
+	}
+}

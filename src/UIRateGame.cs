@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// The prompt to rate the game, raised by PlayerPrefs "NeedRating". Once rated it is not shown
+/// again (PlayerPrefs "HasRated").
+/// </summary>
+public class UIRateGame : MonoBehaviour {
+	public static UIRateGame instance;
+
+	public GameObject menu;
+	public string storeURL = "https://play.google.com/store/apps/details?id=com.example.zombieshooter";
+
+	void Awake(){
+		instance = this;
+	}
+
+	public void ShowRating(){
+		PlayerPrefs.SetInt("NeedRating", 0);
+		if(PlayerPrefs.GetInt("HasRated", 0) == 1){
+			return;
+		}
+		menu.SetActive(true);
+	}
+
+	public void OnClickRate(){
+		PlayerPrefs.SetInt("HasRated", 1);
+		Application.OpenURL(storeURL);
+		menu.SetActive(false);
+	}
+
+	public void OnClickNo(){
+		menu.SetActive(false);
+	}
+}

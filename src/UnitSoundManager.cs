@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// A unit's sounds: footsteps and its weapon. AudioChannelManager keeps each clip within limit
+/// plays at once (footsteps also spaced in time).
+/// </summary>
+public class UnitSoundManager : MonoBehaviour {
+
+	public enum UnitSoundType
+	{
+		foot,
+		weapon
+	}
+	public AudioSource source;
+	public AudioClip footClip;
+	public AudioClip weaponClip;
+	public int limit = 3;
+	public float volume = 1f;
+
+	public void PlayUnitSound(UnitSoundType type)
+	{
+		AudioClip clip = type == UnitSoundType.foot ? footClip : weaponClip;
+		if (!source || !clip)
+		{
+			return;
+		}
+		AudioChannelManager channels = AudioChannelManager.instacne;
+		if (!channels || channels.CanPlay(clip.name, limit, source, type == UnitSoundType.foot))
+		{
+			source.PlayOneShot(clip, volume * PlayerPrefs.GetFloat("SFX", 1f));
+		}
+	}
+}
