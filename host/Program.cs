@@ -168,11 +168,14 @@ public static class HostRunner
 	{
 		Vector3 pos = g.transform.position;
 		Console.WriteLine($"{g.name} at ({pos.x:0.##}, {pos.y:0.##})");
-		foreach (var c in Wiring.Components(g))
+		foreach (var c in Wiring.Components(g).Where(c => !(c is Transform)))
 		{
 			Console.WriteLine("  [" + c.GetType().Name + "]");
 			foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 				Console.WriteLine($"    {f.Name} = {Value(f.GetValue(c), 1)}");
+			foreach (var p in c.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+				if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0)
+					Console.WriteLine($"    {p.Name} = {Value(p.GetValue(c), 1)}");
 		}
 	}
 

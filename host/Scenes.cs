@@ -39,6 +39,7 @@ public static class Scenes
 		foreach (Type t in kept.Where(t => !Engine.SceneObjects().Any(g => g.name == t.Name)))
 		{
 			var c = Obj(t.Name, (Transform)null, t).GetComponent(t);
+			if (c is NotMuchHere crypt) crypt.VIKey = "ZombieShooterIV!"; // the scene's key: AES takes a 16-byte IV
 			if (c is MenuSoundManager sounds)
 				sounds.effectsList = new[] { "ui_button", "ui_map", "ui_Pistol", "ui_Shotgun", "ui_Knife" }
 					.Select(id => new MenuSoundEffect { soundId = id, Volume = 1f, soundEffect = new[] { Resources.Load<AudioClip>(id) } }).ToList();
@@ -66,11 +67,7 @@ public static class Scenes
 			map.stageButtons.Add(b);
 		}
 
-		var ready = Add<UILevelReadyMenu>();
-		ready.healthItem = Prefabs.Resupply(Obj("healthItem", ready.gameObject), UIResupplyItem.SupplyType.health);
-		ready.grenadeItem = Prefabs.Resupply(Obj("grenadeItem", ready.gameObject), UIResupplyItem.SupplyType.grenade);
-		ready.ammoItem = Engine.Prefab("UIResupplyItem");
-
+		ReadyMenu();
 		var regen = Add<UILifeRegen>();
 		regen.icons = Many<UILifeIcon>(regen.gameObject, 3);
 
@@ -111,6 +108,15 @@ public static class Scenes
 		shotgun.panels = Children(shotgun.gameObject, "tutorialStep", 3);
 		shotgun.buttons.Concat(shotgun.panels).ToList().ForEach(g => g.SetActive(false));
 		EndScreen();
+	}
+
+	/// <summary>A stage's start screen (also in levels, where a revive by video restarts the stage).</summary>
+	static void ReadyMenu()
+	{
+		var ready = Add<UILevelReadyMenu>();
+		ready.healthItem = Prefabs.Resupply(Obj("healthItem", ready.gameObject), UIResupplyItem.SupplyType.health);
+		ready.grenadeItem = Prefabs.Resupply(Obj("grenadeItem", ready.gameObject), UIResupplyItem.SupplyType.grenade);
+		ready.ammoItem = Engine.Prefab("UIResupplyItem");
 	}
 
 	/// <summary>The end screen: goals met and the tokens salvaged, as weapon tokens.</summary>
@@ -170,6 +176,7 @@ public static class Scenes
 		salvage.tokenText = Add<Text>("tokenText", salvage.gameObject);
 		salvage.coinText.text = salvage.tokenText.text = "0";
 		EndScreen();
+		ReadyMenu();
 		Add<TutorialSwithWeapon>();
 		var ads = Add<AdRewards>();
 		ads.items = new[] { "xp", "gold", "dake", "ammo" }.Select(i => new RewardItem { item = i, itemName = i.ToUpper(), itemIcon = Art(i) }).ToList();

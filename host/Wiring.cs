@@ -40,13 +40,7 @@ public static class Wiring
 	public static List<GameObject> Children(GameObject parent, string name, int count) =>
 		Enumerable.Range(1, count).Select(i => Obj(name + i, parent)).ToList();
 
-	static readonly FieldInfo componentList = typeof(GameObject).GetField("components", BindingFlags.NonPublic | BindingFlags.Instance);
-
-	/// <summary>
-	/// An object's components. (Unity's GameObject.GetComponents; the engine stand-in keeps only
-	/// what src/ calls, so this reads its list.)
-	/// </summary>
-	public static Component[] Components(GameObject go) => ((IEnumerable<Component>)componentList.GetValue(go)).ToArray();
+	public static Component[] Components(GameObject go) => go.GetComponents<Component>();
 
 	/// <summary>The generic wiring, over go, its children and the blanks it makes.</summary>
 	public static void Fill(GameObject go)

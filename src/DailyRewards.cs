@@ -136,7 +136,7 @@ public class DailyRewards : MonoBehaviour
 					// Each weapon gets its max ammo scaled by the bag multiplier, rounded up; 30
 					// with 1.5 gives 45.
 					int _ammo =Mathf.CeilToInt( wep.myStats.maxAmmo * PlayerInfo.instance.myBag.ammoMultiplier);
-					PlayerInfo.instance.AddInventoryItem (id, rewards [PlayerInfo.instance.currentRewardDay].rewards [i].amount, _ammo, true);
+					PlayerInfo.instance.AddInventoryItem (wep.myStats.ammoID, rewards [PlayerInfo.instance.currentRewardDay].rewards [i].amount, _ammo, true);
 				}
 				break;
 			}

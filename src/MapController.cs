@@ -34,11 +34,6 @@ public class MapController : MonoBehaviour {
 	}
 
 	public void OnClickStage(int stage){
-		// Same rule as MainMenuController.OnClickPlay: a stage needs a life.
-		if(PlayerInfo.instance.lives <= 0 && PlayerInfo.instance.fbLife == 0){
-			MainMenuController.instance.livesWarning.SetActive(true);
-			return;
-		}
 		UILevelReadyMenu.instance.SetUp("Level_" + selectedLevel.ToString() + "_Stage_" + stage.ToString(), stage, selectedLevel);
 	}
 }

@@ -156,7 +156,7 @@ public class PlayerInfo : MonoBehaviour {
 		fbLife = 0;
 		gold = 0;
 		dake = 0;
-		currentLevel = 0;
+		currentLevel = 1;
 		currentStage = 1;
 		currentHealth = maxHealth;
 		grenades = myBag.grenadeCount;

@@ -74,11 +74,7 @@ namespace UnityEngine
 
 		public static void ResetForTests()
 		{
-			foreach (var g in objects.Where(g => !g.IsAsset).ToList())
-			{
-				g.destroyed = true;
-				foreach (var c in g.components) c.destroyed = true;
-			}
+			foreach (var g in objects.Where(g => !g.IsAsset && g.transform.parent == null).ToList()) DestroyNow(g);
 			objects.RemoveAll(g => g.destroyed);
 			routines.Clear();
 			pendingDestroy.Clear();

@@ -107,6 +107,7 @@ namespace UnityEngine
 		}
 
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
 		// Searches this object, then its children depth first; only active ones unless includeInactive.
 		public T GetComponentInChildren<T>(bool includeInactive = false)
