@@ -37,6 +37,10 @@ public static class Prefabs
 		Zombie<DestructableAICharacterBird>("Zombie_Condor", DestructableAICharacter.EnemyType.condor, "Wep_BirdBomb_0");
 		Zombie<DestructableAICharacter>("Zombie_Darter", DestructableAICharacter.EnemyType.darter, "Wep_Bite_0");
 		Zombie<DesructaleCharacterBoss>("Boss_Hulking", DestructableAICharacter.EnemyType.hulking, "Wep_Smash_0");
+		var boss = Engine.Prefab("Boss_Hulking").GetComponent<DesructaleCharacterBoss>();
+		boss.destroyOnDeath.Add(boss.weapon.gameObject);
+		boss.particlesOnDeath.Add(Obj("deathEffect", boss.gameObject).AddComponent<ParticleSystem>());
+		boss.gameObject.AddComponent<BossDeathClip>();
 
 		Prefab("UIHealthBar", typeof(UIHealthBar));
 		Popup("TextPopup");
@@ -135,11 +139,12 @@ public static class Prefabs
 		z.myTargetManager = go.AddComponent<TargetManager>();
 		z.myTargetManager.owner = z;
 		z.soundManager = go.AddComponent<UnitSoundManager>();
+		z.soundManager.weaponClip = Resources.Load<AudioClip>("sfx_" + weaponId);
 		var weaponObj = Obj("weapon", go);
 		z.weapon = weaponObj.transform;
 		z.weapons = new List<Weapon> { MakeWeapon(weaponObj, weaponId, true) };
 		z.firepoint = Obj("firepoint", weaponObj).transform;
-		z.firepoint.localPosition = new Vector3(0.5f, 1f, 0f);
+		z.firepoint.localPosition = new Vector3(-0.5f, 1f, 0f);	// the muzzle on the side enemies face at first (left)
 		z.myStats = new Stats();
 		z.myStats.SetStats(((CharacterInfo)Resources.Load("Zombies/" + id)).myStats);
 		z.itemToDrop = new List<GameObject> { Engine.Prefab("PickUp_Coin") };
@@ -150,5 +155,34 @@ public static class Prefabs
 		if (z is DestructableAICharacter ai) ai.zombieType = type;
 		if (z.myStats.characterType == Stats.CharacterType.air) z.rigidBody.gravityScale = 0f;
 		Fill(go);
+	}
+}
+
+/// <summary>The boss's death clip: its animation event calls DoDeathItems once the boss has died.</summary>
+public class BossDeathClip : MonoBehaviour
+{
+	void Update()
+	{
+		var boss = GetComponent<DesructaleCharacterBoss>();
+		if (!boss.isDead) return;
+		enabled = false;
+		boss.DoDeathItems();
+	}
+}
+
+/// <summary>
+/// Stands in for the player's walk animation, whose event calls FootStep at each step while it runs.
+/// </summary>
+public class WalkClip : MonoBehaviour
+{
+	float next;
+
+	void Update()
+	{
+		if (GetComponent<DestructableCharacter>().curState != DestructableCharacter.State.running) { next = 0f; return; }
+		next -= Time.deltaTime;
+		if (next > 0f) return;
+		next = 0.35f;
+		GetComponent<FootStepManager>().FootStep();
 	}
 }

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 public static class Program
@@ -69,7 +70,7 @@ public static class HostRunner
 		string[] p = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		switch (p[0])
 		{
-			case "quit": quit = true; return;
+			case "quit": quit = true; Application.Quit(); return; // as closing the program: OnApplicationQuit saves
 			case "wait": Engine.Run(Num(p, 1)); return;
 			case "swipe":
 				Engine.SetTouch(new Vector2(Num(p, 1), Screen.height / 2f), new Vector2(Num(p, 2), 0));
@@ -130,9 +131,10 @@ public static class HostRunner
 		foreach (var (c, m) in found)
 		{
 			var ps = m.GetParameters();
-			if (args.Length > ps.Length || args.Length < ps.Count(x => !x.IsOptional)) continue;
+			// a pointer event (OnPointerEnter, ...) gets blank event data: the finger is on the object
+			if (args.Length > ps.Length || args.Length < ps.Count(x => !x.IsOptional && x.ParameterType != typeof(PointerEventData))) continue;
 			object[] a;
-			try { a = ps.Select((x, i) => i < args.Length ? Arg(args[i], x.ParameterType) : x.DefaultValue).ToArray(); }
+			try { a = ps.Select((x, i) => i < args.Length ? Arg(args[i], x.ParameterType) : x.ParameterType == typeof(PointerEventData) ? new PointerEventData() : x.DefaultValue).ToArray(); }
 			catch (Exception) { continue; }
 			object r = m.Invoke(c, a);
 			if (r is IEnumerator co && c is MonoBehaviour mb) mb.StartCoroutine(co);

@@ -35,7 +35,7 @@ public static class Scenes
 	{
 		Type[] kept = { typeof(NotMuchHere), typeof(PlayerInfo), typeof(AnalyticsManager), typeof(MenuSoundManager),
 			typeof(MusicManager), typeof(AdManager), typeof(GPGManager), typeof(FBholder), typeof(AchivementManager),
-			typeof(LeaderboardManager), typeof(LanguageManager) };
+			typeof(LeaderboardManager), typeof(LanguageManager), typeof(fps) };
 		foreach (Type t in kept.Where(t => !Engine.SceneObjects().Any(g => g.name == t.Name)))
 		{
 			var c = Obj(t.Name, (Transform)null, t).GetComponent(t);
@@ -52,6 +52,8 @@ public static class Scenes
 	static void MainMenu()
 	{
 		Add<MainMenuController>();
+		Add<TextureScroll>().movement = new Vector2(0.05f, 0f);	// the scrolling background
+		Add<Bounce>();	// the play button's pulse
 
 		var map = Add<MapController>();
 		map.stageMenu = Obj("stageMenu", map.gameObject);
@@ -68,8 +70,7 @@ public static class Scenes
 		}
 
 		ReadyMenu();
-		var regen = Add<UILifeRegen>();
-		regen.icons = Many<UILifeIcon>(regen.gameObject, 3);
+		LifeRegen();
 
 		var daily = Add<DailyRewards>();
 		daily.rewardItem = Engine.Prefab("UIRewardItem");
@@ -119,6 +120,13 @@ public static class Scenes
 		ready.ammoItem = Engine.Prefab("UIResupplyItem");
 	}
 
+	/// <summary>The lives panel (also in levels, where a respawn without lives opens it).</summary>
+	static void LifeRegen()
+	{
+		var regen = Add<UILifeRegen>();
+		regen.icons = Many<UILifeIcon>(regen.gameObject, 3);
+	}
+
 	/// <summary>The end screen: goals met and the tokens salvaged, as weapon tokens.</summary>
 	static void EndScreen()
 	{
@@ -146,6 +154,8 @@ public static class Scenes
 		ui.healthColorStart = new Color(0f, 1f, 0f);
 		ui.healthColorMid = new Color(1f, 0.9f, 0f);
 		ui.healthColorEnd = new Color(1f, 0f, 0f);
+		ui.checkpoint = Message(ui, "checkpoint");
+		ui.LevelUpText = Message(ui, "LevelUpText");
 		ui.rightCont = Controls(ui, "rightCont");
 		ui.leftCont = Controls(ui, "leftCont");
 
@@ -171,6 +181,7 @@ public static class Scenes
 		Add<TokenManager>().tokenPickUp = Engine.Prefab("PickUp_Token");
 		Add<AudioChannelManager>();
 		Add<UIDeathMenu>();
+		LifeRegen();
 		var salvage = Add<UISalvage>();
 		salvage.coinText = Add<Text>("coinText", salvage.gameObject);
 		salvage.tokenText = Add<Text>("tokenText", salvage.gameObject);
@@ -206,6 +217,7 @@ public static class Scenes
 		var sight = Trigger<TriggerSightRange>(16f);
 		sight.range = sight.attackRange = 12f;
 		var floorSwitch = Trigger<FloorSwitch>(20f);
+		floorSwitch.timer = 3f;
 		var door = At(Obj("door", (Transform)null, typeof(Activatable)), 22f, 1.5f);
 		Box(door, 0.5f, 3f, false).gameObject.layer = GroundLayer;
 		floorSwitch.activatables.Add(door.GetComponent<Activatable>());
@@ -222,6 +234,8 @@ public static class Scenes
 			var activate = Trigger<TriggerActivateBoss>(end - 14f);
 			activate.boss = Spawn("Boss_Hulking", end - 6f);
 			activate.boss.SetActive(false);
+			activate.objToStart.Add(Spawn("Zombie_Common", end - 8f));
+			activate.objToStart[0].SetActive(false);
 		}
 		Trigger<TriggerExit>(end, 2f);
 	}
@@ -236,6 +250,10 @@ public static class Scenes
 		box.offset = new Vector2(0f, 0.9f);
 		p.myCollider = p.myBoxCollider = box;
 		p.soundManager = go.GetComponent<UnitSoundManager>();
+		p.soundManager.footClip = Resources.Load<AudioClip>("sfx_step");
+		p.soundManager.weaponClip = Resources.Load<AudioClip>("sfx_shot");
+		go.AddComponent<FootStepManager>().soundManager = p.soundManager;	// the walk animation's event receiver
+		go.AddComponent<WalkClip>();
 		p.myStats = new Stats { characterName = "Player", health = 100, maxHealth = 100, speed = 5, jumpForce = 8, meleeDamage = 10, sightRange = 10, attackRange = 10, damage = 10 };
 		p.grenade = Engine.Prefab("Grenade");
 		p.myGrenade = Resources.Load("Weapons/Wep_Grenade_0") as WeaponInfo;
@@ -261,6 +279,15 @@ public static class Scenes
 			b.bOff = Art("buttonOff");
 		}
 		return layout;
+	}
+
+	/// <summary>A message that fades in when due: hidden at the start.</summary>
+	static CanvasFade Message(UIManager ui, string name)
+	{
+		var fade = Add<CanvasFade>(name, ui.gameObject);
+		fade.myGroup = Add<CanvasGroup>("myGroup", fade.gameObject);
+		fade.myGroup.alpha = 0f;
+		return fade;
 	}
 
 	static T Trigger<T>(float x, float w = 1f, float h = 4f, float y = 2f) where T : Component

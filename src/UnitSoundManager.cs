@@ -25,9 +25,17 @@ public class UnitSoundManager : MonoBehaviour {
 			return;
 		}
 		AudioChannelManager channels = AudioChannelManager.instacne;
-		if (!channels || channels.CanPlay(clip.name, limit, source, type == UnitSoundType.foot))
+		bool foot = type == UnitSoundType.foot;
+		if (foot && channels && !channels.CanPlay(clip.name, limit, source, true))
 		{
-			source.PlayOneShot(clip, volume * PlayerPrefs.GetFloat("SFX", 1f));
+			return;
+		}
+		source.PlayOneShot(clip, volume * PlayerPrefs.GetFloat("SFX", 1f));
+		// the channel counts a source only while it plays, so a shot asks once it has started;
+		// past the limit it is stopped
+		if (!foot && channels && !channels.CanPlay(clip.name, limit, source, false))
+		{
+			source.Stop();
 		}
 	}
 }

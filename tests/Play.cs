@@ -24,6 +24,7 @@ public abstract class Play
 		Gravitum.Analytics.Events.Clear();
 		Supersonic.Outcome = Supersonic.AdOutcome.Rewarded;
 		Random.InitState(1);
+		PlayerPrefs.DeleteAll(); // else Start saves the last test's prefs into the fresh folder
 		Start();
 	}
 
@@ -39,7 +40,7 @@ public abstract class Play
 	protected string Do(string line)
 	{
 		string said = HostRunner.Run(line);
-		Assert.DoesNotContain("! ", said.Split('\n').Select(l => l.Length > 2 ? l.Substring(0, 2) : l));
+		Assert.DoesNotContain(said.Split('\n'), l => l.StartsWith("! ") || l.StartsWith("Exception in"));
 		return said;
 	}
 
