@@ -2,8 +2,7 @@ using UnityEngine;
 using GameServices;
 
 /// <summary>
-/// Sign-in to the game service, and its leaderboard and achievement screens. Kept across scenes;
-/// signs in again by itself at start when the player was signed in last time.
+/// Sign-in to the game service, and its leaderboard and achievement screens. Kept across scenes.
 /// </summary>
 public class GPGManager : MonoBehaviour {
 	public static GPGManager instance;
@@ -19,15 +18,6 @@ public class GPGManager : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 	}
 
-	void Start(){
-		if(instance == this && PlayerPrefs.GetInt("GPGSignedIn", 0) == 1){
-			OnSignInClicked(false);
-		}
-	}
-
-	/// <summary>
-	/// fromButton is true when the player pressed sign-in, false for the silent sign-in at start.
-	/// </summary>
 	public void OnSignInClicked(bool fromButton){
 		PlayGames.Authenticate((bool success) => {
 			if(!success){
@@ -35,7 +25,6 @@ public class GPGManager : MonoBehaviour {
 			}
 			gId = PlayGames.UserId;
 			PlayerInfo.instance.signedIn = true;
-			PlayerPrefs.SetInt("GPGSignedIn", 1);
 			if(AnalyticsManager.instance){
 				AnalyticsManager.instance.SetUserID(gId);
 			}
@@ -49,7 +38,6 @@ public class GPGManager : MonoBehaviour {
 		PlayGames.SignOut();
 		gId = string.Empty;
 		PlayerInfo.instance.signedIn = false;
-		PlayerPrefs.SetInt("GPGSignedIn", 0);
 		if(MainMenuController.instance){
 			MainMenuController.instance.logOutMenu.SetActive(false);
 			MainMenuController.instance.SetPlayState();
