@@ -64,7 +64,7 @@ public static class Prefabs
 	}
 
 	/// <summary>A Weapon on go, as Weapons/id describes it; enemies never run out.</summary>
-	public static Weapon MakeWeapon(GameObject go, string id, bool enemy)
+	static Weapon MakeWeapon(GameObject go, string id, bool enemy)
 	{
 		var entry = weapons.First(w => w.id == id);
 		var weapon = go.AddComponent<Weapon>();
@@ -136,8 +136,6 @@ public static class Prefabs
 		box.offset = new Vector2(0f, 0.8f);
 		z.myCollider = box;
 		z.myBoxCollider = box;
-		z.myTargetManager = go.AddComponent<TargetManager>();
-		z.myTargetManager.owner = z;
 		z.soundManager = go.AddComponent<UnitSoundManager>();
 		z.soundManager.weaponClip = Resources.Load<AudioClip>("sfx_" + weaponId);
 		var weaponObj = Obj("weapon", go);

@@ -29,7 +29,7 @@ public static class Program
 /// </summary>
 public static class HostRunner
 {
-	public static int FramesPerCommand = 2;
+	const int FramesPerCommand = 2;
 	static bool quit;
 	public static bool Done => quit || Engine.QuitRequested;
 

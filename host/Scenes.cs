@@ -17,6 +17,7 @@ public static class Scenes
 	{
 		var info = name.StartsWith("Level_") ? Resources.Load("Levels/" + name) as LevelInfo : null;
 		if (!info && name != "MainMenu" && name != "LoadingScene" && name != "fbScene") return false;
+		Console.WriteLine("[scene] " + name);
 		var before = new HashSet<GameObject>(Engine.SceneObjects());
 		Services();
 		if (info) Level(info);
@@ -44,8 +45,8 @@ public static class Scenes
 				sounds.effectsList = new[] { "ui_button", "ui_map", "ui_Pistol", "ui_Shotgun", "ui_Knife" }
 					.Select(id => new MenuSoundEffect { soundId = id, Volume = 1f, soundEffect = new[] { Resources.Load<AudioClip>(id) } }).ToList();
 			if (c is MusicManager music)
-				music.musicSelections = new[] { "MainMenu", "Level_", "Level_Dead", "Level_End" }
-					.Select(s => new MusicSelection { sceneName = s, onlyThis = s != "Level_", possibleAudio = { Resources.Load<AudioClip>("music_" + s) } }).ToList();
+				music.musicSelections = new[] { "MainMenu", "Level_Dead", "Level_End", "Level_" }	// the first whose name starts the scene's
+					.Select(s => new MusicSelection { sceneName = s, possibleAudio = { Resources.Load<AudioClip>("music_" + s) } }).ToList();
 		}
 	}
 
@@ -203,9 +204,9 @@ public static class Scenes
 		spawner.airPoint = new List<Transform> { Point("airPoint", spawner, 20f, 4f), Point("airPoint", spawner, 34f, 4f) };
 		spawner.waterPoint = new List<Transform> { Point("waterPoint", spawner, 26f, 0.5f), Point("waterPoint", spawner, 38f, 0.5f) };
 
-		var tutorial = Add<TutorialManager>();
 		if (info.level == 0)
 		{
+			var tutorial = Add<TutorialManager>();
 			tutorial.steps = Children(tutorial.gameObject, "step", 3);
 			tutorial.steps.ForEach(s => s.SetActive(false));
 			foreach (float x in new[] { 3f, 12f, 22f }) Trigger<TutorialTrigger>(x);
@@ -254,7 +255,7 @@ public static class Scenes
 		p.soundManager.weaponClip = Resources.Load<AudioClip>("sfx_shot");
 		go.AddComponent<FootStepManager>().soundManager = p.soundManager;	// the walk animation's event receiver
 		go.AddComponent<WalkClip>();
-		p.myStats = new Stats { characterName = "Player", health = 100, maxHealth = 100, speed = 5, jumpForce = 8, meleeDamage = 10, sightRange = 10, attackRange = 10, damage = 10 };
+		p.myStats = new Stats { speed = 5, jumpForce = 8, sightRange = 10 };
 		p.grenade = Engine.Prefab("Grenade");
 		p.myGrenade = Resources.Load("Weapons/Wep_Grenade_0") as WeaponInfo;
 		p.groundLayer = GroundMask;

@@ -64,9 +64,9 @@ public static class Wiring
 			Type t = f.FieldType;
 			if (t == typeof(GameObject))
 			{
-				// panels and pop-ups start hidden, as in a scene; icons and the control layouts show
+				// panels and pop-ups start hidden, as in a scene; icons show
 				var g = Obj(f.Name, c.gameObject);
-				g.SetActive(f.Name.EndsWith("Icon") && f.Name != "adRequestIcon" || f.Name is "icon" or "rightCont" or "leftCont");
+				g.SetActive(f.Name.EndsWith("Icon") && f.Name != "adRequestIcon" || f.Name == "icon");
 				f.SetValue(c, g);
 			}
 			else if (t == typeof(Transform)) f.SetValue(c, Obj(f.Name, c.gameObject).transform);

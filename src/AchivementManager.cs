@@ -3,7 +3,7 @@ using GameServices;
 
 /// <summary>
 /// Counts kills (in all and by enemy type), missions and gold in PlayerPrefs, and unlocks each
-/// achievement through the game service once its count reaches the threshold. Kept across scenes.
+/// achievement through the game service when its count reaches the threshold. Kept across scenes.
 /// </summary>
 public class AchivementManager : MonoBehaviour {
 	public static AchivementManager instance;
@@ -24,10 +24,6 @@ public class AchivementManager : MonoBehaviour {
 	};
 
 	void Awake(){
-		if(instance && instance != this){
-			Destroy(gameObject);
-			return;
-		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
 	}
@@ -50,12 +46,9 @@ public class AchivementManager : MonoBehaviour {
 		PlayerPrefs.SetInt(counter, total);
 
 		foreach(var a in achievements){
-			if(a.counter == counter && total >= a.needed && PlayerPrefs.GetInt("Ach_Done_" + a.id, 0) == 0){
-				PlayerPrefs.SetInt("Ach_Done_" + a.id, 1);
+			if(a.counter == counter && total >= a.needed && total - amount < a.needed){
 				PlayGames.UnlockAchievement(a.id, (bool success) => {});
-				if(AnalyticsManager.instance && GPGManager.instance){
-					AnalyticsManager.instance.CompletedAchivement(a.id);
-				}
+				AnalyticsManager.instance.CompletedAchivement(a.id);
 			}
 		}
 	}

@@ -9,7 +9,8 @@ public class AdDropItem : MonoBehaviour {
 	public List<RewardItem> rewards = new List<RewardItem>();
 	public LayerMask groundLayer;
 	public float fallSpeed = 8f;
-	public float groundY;
+
+	float groundY;
 
 	public void Setup(Vector3 pos, Vector3 checkPoint){
 		RaycastHit2D hit = Physics2D.Raycast(pos, Vector2.down, 100, groundLayer);
@@ -52,7 +53,6 @@ public class AdDropItem : MonoBehaviour {
 					break;
 			}
 		}
-		rewards.Clear();
 		Destroy(gameObject);
 	}
 }

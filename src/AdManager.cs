@@ -7,14 +7,10 @@ using UnityEngine;
 public class AdManager : MonoBehaviour {
 	public static AdManager instance;
 
-	public bool forLife;
-	public bool rewarded;
+	bool forLife;
+	bool rewarded;
 
 	void Awake(){
-		if(instance && instance != this){
-			Destroy(gameObject);
-			return;
-		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
 
@@ -38,12 +34,7 @@ public class AdManager : MonoBehaviour {
 	void Show(bool life){
 		forLife = life;
 		rewarded = false;
-		if(Supersonic.Agent.isRewardedVideoAvailable()){
-			Supersonic.Agent.showRewardedVideo();
-		}
-		else{
-			OnShowFailed("not available");
-		}
+		Supersonic.Agent.showRewardedVideo();
 	}
 
 	void OnRewarded(){
@@ -86,9 +77,6 @@ public class AdManager : MonoBehaviour {
 	}
 
 	void SendWatched(){
-		if(!AnalyticsManager.instance || !GPGManager.instance || !GameManager.instance){
-			return;
-		}
 		LevelInfo info = GameManager.instance.levelInfo;
 		AnalyticsManager.instance.SendWatchedAd(info.stage, info.level);
 		if(forLife){

@@ -65,19 +65,16 @@ public class DestructableCharacter : Destructable {
 	public override void Start()
 	{
 		base.Start();
-		if (myTargetManager)
-		{
-			myTargetManager.range = myStats.sightRange;
-		}
+		myTargetManager.range = myStats.sightRange;
 	}
 
-	public virtual void OnEnable()
+	void OnEnable()
 	{
 		GameManager.OnStop += OnStopMovement;
 		GameManager.OnStart += OnStartMovement;
 	}
 
-	public virtual void OnDisable()
+	void OnDisable()
 	{
 		GameManager.OnStop -= OnStopMovement;
 		GameManager.OnStart -= OnStartMovement;
@@ -89,21 +86,15 @@ public class DestructableCharacter : Destructable {
 		freezeBeforeStop = freeze;
 		freeze = true;
 		Stop();
-		if (rigidBody)
-		{
-			kinematicBeforeStop = rigidBody.isKinematic;
-			rigidBody.velocity = Vector2.zero;
-			rigidBody.isKinematic = true;
-		}
+		kinematicBeforeStop = rigidBody.isKinematic;
+		rigidBody.velocity = Vector2.zero;
+		rigidBody.isKinematic = true;
 	}
 
 	void OnStartMovement()
 	{
 		freeze = freezeBeforeStop;
-		if (rigidBody)
-		{
-			rigidBody.isKinematic = kinematicBeforeStop;
-		}
+		rigidBody.isKinematic = kinematicBeforeStop;
 	}
 
 	public void ChangeState(State s)
@@ -113,10 +104,7 @@ public class DestructableCharacter : Destructable {
 			return;
 		}
 		curState = s;
-		if (myAnim)
-		{
-			myAnim.SetTrigger(stateTriggers[(int)s]);
-		}
+		myAnim.SetTrigger(stateTriggers[(int)s]);
 		if (s == State.spawn)
 		{
 			spawnTimer = myStats.spawnTime;
@@ -177,7 +165,7 @@ public class DestructableCharacter : Destructable {
 	/// </summary>
 	public void Move(Vector2 dir)
 	{
-		if (isDead || freeze || !rigidBody)
+		if (isDead || freeze)
 		{
 			return;
 		}
@@ -202,20 +190,14 @@ public class DestructableCharacter : Destructable {
 	protected void Face(bool left)
 	{
 		lookingLeft = left;
-		if (body)
-		{
-			Vector3 s = body.localScale;
-			s.x = Mathf.Abs(s.x) * (left ? 1f : -1f);
-			body.localScale = s;
-		}
+		Vector3 s = body.localScale;
+		s.x = Mathf.Abs(s.x) * (left ? 1f : -1f);
+		body.localScale = s;
 	}
 
 	public void Stop()
 	{
-		if (rigidBody)
-		{
-			rigidBody.velocity = new Vector2(0f, rigidBody.velocity.y);
-		}
+		rigidBody.velocity = new Vector2(0f, rigidBody.velocity.y);
 		if (curState == State.running)
 		{
 			ChangeState(State.idle);
@@ -228,79 +210,67 @@ public class DestructableCharacter : Destructable {
 	/// </summary>
 	public virtual void Attack()
 	{
-		if (!CanAct() || !canAttack || weapons.Count == 0)
+		if (!CanAct() || !canAttack)
 		{
 			return;
 		}
 		Weapon w = weapons[currentWeapon];
 		if (w.type == Weapon.WeaponType.ranged)
 		{
-			if (w.currentAmmoCount <= 0 || !w.projectile)
+			if (w.currentAmmoCount <= 0)
 			{
 				return;
 			}
 			w.currentAmmoCount--;
-			Vector3 pos = firepoint ? firepoint.position : transform.position;
-			int count = Mathf.Max(1, (int)w.myStats.projectileCount);
+			int count = (int)w.myStats.projectileCount;
 			for (int i = 0; i < count; i++)
 			{
 				float angle = (lookingLeft ? 180f : 0f) + (i - (count - 1) * 0.5f) * 5f;
-				GameObject go = ObjectPool.instance.GetAnObject(w.projectile, 3, pos, Quaternion.Euler(new Vector3(0, 0, angle)));
+				GameObject go = ObjectPool.instance.GetAnObject(w.projectile, 3, firepoint.position, Quaternion.Euler(new Vector3(0, 0, angle)));
 				go.SetActive(true);
 				Projectile p = go.GetComponent<Projectile>();
-				p.team = team;
 				p.critical = Crit(w);
-				p.myStats.damage = p.critical ? w.myStats.damage * Mathf.Max(1f, w.myStats.critAmount) : w.myStats.damage;
+				p.myStats.damage = p.critical ? w.myStats.damage * w.myStats.critAmount : w.myStats.damage;
 				p.myStats.speed = w.myStats.projectileSpeed;
 				p.myStats.range = w.myStats.range;
 				p.Fired();
 			}
-			if (smokeEffect)
-			{
-				smokeEffect.Play();
-			}
+			smokeEffect.Play();
 		}
 		else
 		{
-			Strike(w.myStats.damage, w.attackRange, w);
+			Strike(w);
 		}
 		StartCoroutine(AttackDelay());
-		if (myAnim)
-		{
-			myAnim.SetTrigger("Attack");
-		}
-		if (soundManager)
-		{
-			soundManager.PlayUnitSound(w.soundType);
-		}
+		myAnim.SetTrigger("Attack");
+		soundManager.PlayUnitSound(w.soundType);
 	}
 
 	protected bool Crit(Weapon w)
 	{
-		return w && Random.Range(0f, 100f) < w.myStats.critChance;
+		return Random.Range(0f, 100f) < w.myStats.critChance;
 	}
 
 	/// <summary>
-	/// Hits the nearest enemy if it is within range (with the AI's 0.75 reach, InAttackRange).
+	/// Hits the nearest enemy if it is within the weapon's range (with the AI's 0.75 reach,
+	/// InAttackRange).
 	/// </summary>
-	protected void Strike(float damage, float range, Weapon w)
+	protected void Strike(Weapon w)
 	{
 		Destructable t = myTargetManager.GetClosestTarget();
-		if (!t || Vector3.Distance(t.transform.position, transform.position) > range + 0.75f)
+		if (!t || Vector3.Distance(t.transform.position, transform.position) > w.attackRange + 0.75f)
 		{
 			return;
 		}
 		Face(t.transform.position.x < transform.position.x);
 		bool crit = Crit(w);
-		t.TakeDamage(crit ? damage * Mathf.Max(1f, w.myStats.critAmount) : damage, crit);
+		t.TakeDamage(crit ? w.myStats.damage * w.myStats.critAmount : w.myStats.damage, crit);
 	}
 
 	public virtual IEnumerator AttackDelay()
 	{
 		canAttack = false;
-		runningCo = true;
-		yield return new WaitForSeconds(weapons.Count > 0 ? weapons[currentWeapon].myStats.fireInterval : 0.2f);
-		runningCo = false;
+		yield return new WaitForSeconds(weapons[currentWeapon].myStats.fireInterval);
 		canAttack = true;
 	}
 

@@ -16,8 +16,8 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 	public int healthPacks;
 	public Transform camTarget;
 	public Vector3 lastcheckPoint;
-	public PlayerStat playerStat;
 
+	PlayerStat playerStat;
 	bool moved;
 	bool jumping;
 	bool falling;
@@ -27,14 +27,7 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 	{
 		player = this;
 		base.Awake();
-		if (!camTarget)
-		{
-			camTarget = transform;
-		}
-		if (!playerStat)
-		{
-			playerStat = gameObject.AddComponent<PlayerStat>();
-		}
+		playerStat = gameObject.AddComponent<PlayerStat>();
 		playerStat.player = this;
 	}
 
@@ -42,43 +35,25 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 	{
 		base.Start();
 		PlayerInfo info = PlayerInfo.instance;
-		if (info)
+		foreach (KeyValuePair<string, int> pair in info.inventory)
 		{
-			List<Weapon> owned = new List<Weapon>();
-			foreach (KeyValuePair<string, int> pair in info.inventory)
+			if (!pair.Key.StartsWith("Wep_"))
 			{
-				if (!pair.Key.StartsWith("Wep_"))
-				{
-					continue;
-				}
-				WeaponInfo wi = Resources.Load("Weapons/" + pair.Key) as WeaponInfo;
-				if (!wi || !wi.myPrefab)
-				{
-					continue;
-				}
-				if (!wi.myPrefab.GetComponent<Weapon>())
-				{
-					myGrenade = wi;
-					continue;
-				}
-				GameObject go = Instantiate(wi.myPrefab, weapon ? weapon.position : transform.position, Quaternion.identity) as GameObject;
-				go.transform.SetParent(weapon ? weapon : transform);
-				Weapon w = go.GetComponent<Weapon>();
-				w.myStats = wi.myStats;
-				int ammo;
-				info.inventory.TryGetValue(w.myStats.ammoID ?? "", out ammo);
-				w.currentAmmoCount = ammo;
-				owned.Add(w);
+				continue;
 			}
-			if (owned.Count > 0)
-			{
-				weapons = owned;
-				currentWeapon = 0;
-			}
-			grenadeCount = info.grenades;
-			myStats.maxHealth = info.maxHealth;
-			myStats.health = info.currentHealth > 0f ? info.currentHealth : info.maxHealth;
+			WeaponInfo wi = Resources.Load("Weapons/" + pair.Key) as WeaponInfo;
+			GameObject go = Instantiate(wi.myPrefab, weapon.position, Quaternion.identity) as GameObject;
+			go.transform.SetParent(weapon);
+			Weapon w = go.GetComponent<Weapon>();
+			w.myStats = wi.myStats;
+			int ammo;
+			info.inventory.TryGetValue(w.myStats.ammoID, out ammo);
+			w.currentAmmoCount = ammo;
+			weapons.Add(w);
 		}
+		grenadeCount = info.grenades;
+		myStats.maxHealth = info.maxHealth;
+		myStats.health = info.currentHealth;
 		ShowWeapon();
 		lastcheckPoint = transform.position;
 		playerStat.SaveStats();
@@ -122,10 +97,7 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 			Stop();
 		}
 		moved = false;
-		if (CameraFollow.instance)
-		{
-			CameraFollow.instance.Follow();
-		}
+		CameraFollow.instance.Follow();
 	}
 
 	public void MoveLeft()
@@ -165,7 +137,7 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 	public void Jumped()
 	{
 		jumping = true;
-		if (!CanAct() || !rigidBody || myStats.jumpForce <= 0f)
+		if (!CanAct())
 		{
 			// no jump: the next FixedUpdate counts it as landed, so the button works again
 			falling = true;
@@ -182,7 +154,7 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 	}
 
 	/// <summary>
-	/// A swipe: the knife (first melee weapon) or the bare meleeDamage hits the nearest enemy.
+	/// A swipe: the knife (first melee weapon) hits the nearest enemy.
 	/// </summary>
 	public void MeleeAttack()
 	{
@@ -190,41 +162,27 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 		{
 			return;
 		}
-		Weapon knife = weapons.Find(x => x.type == Weapon.WeaponType.melee);
-		Strike(knife ? knife.myStats.damage : myStats.meleeDamage, knife ? knife.attackRange : 1.5f, knife);
+		Strike(weapons.Find(x => x.type == Weapon.WeaponType.melee));
 		StartCoroutine(AttackDelay());
-		if (myAnim)
-		{
-			myAnim.SetTrigger("Melee");
-		}
+		myAnim.SetTrigger("Melee");
 	}
 
 	public void ThrowGrenade()
 	{
-		GameObject prefab = grenade ? grenade : (myGrenade ? myGrenade.myPrefab : null);
-		if (!CanAct() || grenadeCount <= 0 || !prefab)
+		if (!CanAct() || grenadeCount <= 0)
 		{
 			return;
 		}
 		grenadeCount--;
-		GameObject go = Instantiate(prefab, firepoint ? firepoint.position : transform.position + Vector3.up, Quaternion.identity) as GameObject;
-		Grenade g = go.GetComponent<Grenade>();
-		if (myGrenade)
-		{
-			g.myStats.SetWeaponStats(myGrenade.myStats);
-		}
-		g.team = team;
-		Rigidbody2D rb = go.GetComponent<Rigidbody2D>();
-		if (rb)
-		{
-			rb.velocity = new Vector2(lookingLeft ? -5f : 5f, 5f);
-		}
+		GameObject go = Instantiate(grenade, firepoint.position, Quaternion.identity) as GameObject;
+		go.GetComponent<Grenade>().myStats.SetWeaponStats(myGrenade.myStats);
+		go.GetComponent<Rigidbody2D>().velocity = new Vector2(lookingLeft ? -5f : 5f, 5f);
 		RefreshHud();
 	}
 
 	public void SwitchWeapon()
 	{
-		if (weapons.Count < 2 || isDead)
+		if (isDead)
 		{
 			return;
 		}
@@ -248,15 +206,10 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 	}
 
 	/// <summary>
-	/// Adds rounds to every weapon using ammoId (the current weapon's when empty), up to
-	/// maxAmmo x the bag's ammoMultiplier.
+	/// Adds rounds to every weapon using ammoId, up to maxAmmo x the bag's ammoMultiplier.
 	/// </summary>
 	public void AddAmmo(string ammoId, int amount)
 	{
-		if (string.IsNullOrEmpty(ammoId) && weapons.Count > 0)
-		{
-			ammoId = weapons[currentWeapon].myStats.ammoID;
-		}
 		foreach (Weapon w in weapons)
 		{
 			if (w.myStats.ammoID == ammoId)
@@ -328,19 +281,11 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 	public void Continue()
 	{
 		playerStat.LoadStats(false);
-		if (myStats.health <= 0f)
-		{
-			myStats.health = myStats.maxHealth;
-		}
 		isDead = false;
 		diedFromFall = false;
 		freeze = false;
 		transform.position = lastcheckPoint;
-		if (rigidBody)
-		{
-			rigidBody.velocity = Vector2.zero;
-		}
-		invTimer = invulnerableTime;
+		rigidBody.velocity = Vector2.zero;
 		jumping = falling = false;
 		ChangeState(State.idle);
 		UIManager.instance.CanJump();
@@ -356,10 +301,7 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 		info.grenades = grenadeCount;
 		foreach (Weapon w in weapons)
 		{
-			if (!string.IsNullOrEmpty(w.myStats.ammoID))
-			{
-				info.inventory[w.myStats.ammoID] = w.currentAmmoCount;
-			}
+			info.inventory[w.myStats.ammoID] = w.currentAmmoCount;
 		}
 		info.SavePlayerData(false);
 	}
@@ -372,32 +314,15 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 	void RefreshHud()
 	{
 		UIManager ui = UIManager.instance;
-		if (!ui)
-		{
-			return;
-		}
 		ui.SetHealth(myStats.health / myStats.maxHealth);
-		ui.SetHealthPacks(Mathf.Min(healthPacks, ui.healthPacks.Count));
+		ui.SetHealthPacks(healthPacks);
 		ui.SetGrenadeCount(grenadeCount);
-		if (PlayerInfo.instance)
-		{
-			ui.SetGrenadeTotal(PlayerInfo.instance.myBag.grenadeCount);
-		}
-		if (UISalvage.instance)
-		{
-			ui.SetCoinAmount(UISalvage.instance.coinsCollected);
-		}
-		if (weapons.Count == 0)
-		{
-			return;
-		}
+		ui.SetGrenadeTotal(PlayerInfo.instance.myBag.grenadeCount);
+		ui.SetCoinAmount(UISalvage.instance.coinsCollected);
 		Weapon cur = weapons[currentWeapon];
 		bool other = weapons.Exists(x => x != cur && x.type == Weapon.WeaponType.ranged && x.currentAmmoCount > 0);
 		ui.SetAmmoCount(cur.currentAmmoCount, other);
-		if (PlayerInfo.instance)
-		{
-			ui.SetAmmoTotal(MaxAmmo(cur));
-		}
+		ui.SetAmmoTotal(MaxAmmo(cur));
 		ui.SetWeaponIcon(cur.myStats.weaponIcon, (cur.myStats.weaponLevel + 1).ToString());
 	}
 }

@@ -17,22 +17,10 @@ public class FBholder : MonoBehaviour {
 	public Dictionary<int, Sprite> friendIcons = new Dictionary<int, Sprite>();
 
 	void Awake(){
-		if(instance && instance != this){
-			Destroy(gameObject);
-			return;
-		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
 
-		if(!FB.IsInitialized){
-			FB.Init();
-		}
-	}
-
-	void Start(){
-		if(instance == this && FB.IsLoggedIn){
-			LoadScores();
-		}
+		FB.Init();
 	}
 
 	public void OnClickFacebook(){
@@ -68,14 +56,13 @@ public class FBholder : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The icon of a friend whose score is scoreNumber, else empty (and friendObj is hidden).
+	/// The icon of a friend whose score is scoreNumber, else empty.
 	/// </summary>
 	public Sprite GetIcon(int scoreNumber, Image img, GameObject friendObj){
 		Sprite icon;
 		if(friendIcons.TryGetValue(scoreNumber, out icon)){
 			return icon;
 		}
-		friendObj.SetActive(false);
 		return empty;
 	}
 }

@@ -10,10 +10,6 @@ public class GPGManager : MonoBehaviour {
 	public string gId = string.Empty;
 
 	void Awake(){
-		if(instance && instance != this){
-			Destroy(gameObject);
-			return;
-		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
 	}
@@ -25,12 +21,8 @@ public class GPGManager : MonoBehaviour {
 			}
 			gId = PlayGames.UserId;
 			PlayerInfo.instance.signedIn = true;
-			if(AnalyticsManager.instance){
-				AnalyticsManager.instance.SetUserID(gId);
-			}
-			if(MainMenuController.instance){
-				MainMenuController.instance.SetPlayState();
-			}
+			AnalyticsManager.instance.SetUserID(gId);
+			MainMenuController.instance.SetPlayState();
 		});
 	}
 
@@ -38,23 +30,15 @@ public class GPGManager : MonoBehaviour {
 		PlayGames.SignOut();
 		gId = string.Empty;
 		PlayerInfo.instance.signedIn = false;
-		if(MainMenuController.instance){
-			MainMenuController.instance.logOutMenu.SetActive(false);
-			MainMenuController.instance.SetPlayState();
-		}
+		MainMenuController.instance.logOutMenu.SetActive(false);
+		MainMenuController.instance.SetPlayState();
 	}
 
 	public void OnClickLeaderboard(){
-		if(!PlayerInfo.instance.signedIn){
-			OnSignInClicked(true);
-		}
 		PlayGames.ShowLeaderboardUI();
 	}
 
 	public void OnClickAchievements(){
-		if(!PlayerInfo.instance.signedIn){
-			OnSignInClicked(true);
-		}
 		PlayGames.ShowAchievementsUI();
 	}
 }

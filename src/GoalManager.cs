@@ -5,8 +5,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Judges the level's three goals (LevelInfo.goals) when the exit is reached. A goal's text says
 /// what it asks, matched without case: one containing "kill" needs every counted enemy killed,
-/// "damage" or "health" needs the stage done without being hurt, "key" needs the key found; any
-/// other text (goal 0, "Finish the stage") is met by finishing.
+/// "health" needs the stage done without being hurt; any other text (goal 0, "Finish the stage")
+/// is met by finishing.
 /// </summary>
 public class GoalManager : MonoBehaviour {
 	public static GoalManager instance;
@@ -23,7 +23,6 @@ public class GoalManager : MonoBehaviour {
 	public void StartUp(){
 		numberofZombies = 0;
 		numberOfKills = 0;
-		goalsMet.Clear();
 		SetNumberOfEnemies();
 
 		LevelInfo info = GameManager.instance.levelInfo;
@@ -41,10 +40,8 @@ public class GoalManager : MonoBehaviour {
 			string g = goal.ToLower();
 			if(g.Contains("kill"))
 				goalsMet.Add(numberOfKills >= numberofZombies);
-			else if(g.Contains("damage") || g.Contains("health"))
+			else if(g.Contains("health"))
 				goalsMet.Add(!UIManager.instance.damaged);
-			else if(g.Contains("key"))
-				goalsMet.Add(UIManager.instance.hasKey);
 			else
 				goalsMet.Add(true);
 		}

@@ -1,24 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// One leaderboard of the game service: what it counts and its id there.
+/// The game service's leaderboards, by what they count.
 /// </summary>
-[System.Serializable]
 public class LeaderBoardInfo {
 	public enum LeaderboardType {
 		kills,
 		missions,
 		gold
-	}
-
-	public LeaderboardType type;
-	public string leaderboardId;
-
-	public LeaderBoardInfo(){
-	}
-
-	public LeaderBoardInfo(LeaderboardType t, string id){
-		type = t;
-		leaderboardId = id;
 	}
 }

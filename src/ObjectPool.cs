@@ -9,7 +9,7 @@ public class ObjectPool : MonoBehaviour {
 
 	public static ObjectPool instance;
 
-	public Dictionary<GameObject, List<GameObject>> pools = new Dictionary<GameObject, List<GameObject>>();
+	Dictionary<GameObject, List<GameObject>> pools = new Dictionary<GameObject, List<GameObject>>();
 
 	public void Awake()
 	{
@@ -34,11 +34,10 @@ public class ObjectPool : MonoBehaviour {
 			pool = new List<GameObject>();
 			pools.Add(prefab, pool);
 		}
-		pool.RemoveAll(go => !go);
 		GameObject free = pool.Find(go => !go.activeSelf);
 		if (!free)
 		{
-			for (int i = 0; i < Mathf.Max(1, count); i++)
+			for (int i = 0; i < count; i++)
 			{
 				GameObject go = Instantiate(prefab) as GameObject;
 				go.SetActive(false);

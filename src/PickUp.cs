@@ -36,11 +36,7 @@ public class PickUp : MonoBehaviour {
 		PickUp p = go.GetComponent<PickUp>();
 		p.StartUp(pos);
 		p.amount = amount;
-		Rigidbody2D rb = go.GetComponent<Rigidbody2D>();
-		if (rb)
-		{
-			rb.AddForce(new Vector2(Random.Range(-3, 3), 5), ForceMode2D.Impulse);
-		}
+		go.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-3, 3), 5), ForceMode2D.Impulse);
 		return p;
 	}
 
@@ -49,33 +45,21 @@ public class PickUp : MonoBehaviour {
 		transform.position = pos;
 		timer = pickUpDelay;
 		collected = false;
-		Rigidbody2D rb = GetComponent<Rigidbody2D>();
-		if (rb)
-		{
-			rb.isKinematic = false;
-		}
+		GetComponent<Rigidbody2D>().isKinematic = false;
 	}
 
 	void Update()
 	{
 		timer -= Time.deltaTime;
 		DestructablePlayerCharacter p = DestructablePlayerCharacter.player;
-		if (collected || timer > 0f || !p || p.isDead || Vector3.Distance(p.transform.position, transform.position) > reach)
+		if (collected || timer > 0f || p.isDead || Vector3.Distance(p.transform.position, transform.position) > reach)
 		{
 			return;
 		}
 		collected = true;
 		Rigidbody2D rb = GetComponent<Rigidbody2D>();
-		if (rb)
-		{
-			rb.velocity = Vector2.zero;
-			rb.isKinematic = true;
-		}
-		UIMovementItem item = GetComponent<UIMovementItem>();
-		if (!item)
-		{
-			item = gameObject.AddComponent<UIMovementItem>();
-		}
-		item.StartMove(type, amount, id);
+		rb.velocity = Vector2.zero;
+		rb.isKinematic = true;
+		GetComponent<UIMovementItem>().StartMove(type, amount, id);
 	}
 }

@@ -7,17 +7,17 @@ using System.Xml.Serialization;
 
 /// <summary>
 /// The player's save and progress: lives, XP, money, inventory and goals. Made in the first scene
-/// and kept across scenes; a copy made by a later scene destroys itself. The save is PlayerData
-/// as XML, encrypted with NotMuchHere and kept in PlayerPrefs.
+/// and kept across scenes. The save is PlayerData as XML, encrypted with NotMuchHere and kept in
+/// PlayerPrefs.
 /// </summary>
 public class PlayerInfo : MonoBehaviour {
 
 	public static PlayerInfo instance;
 
-	public const string SaveKey = "PlayerData";
+	const string SaveKey = "PlayerData";
 	public const int MaxLives = 3;
 	public const int LifeMinutes = 10;		// a lost life comes back after this many minutes
-	public const int XPPerLevel = 100;		// level n needs n * XPPerLevel xp to reach n + 1
+	const int XPPerLevel = 100;		// level n needs n * XPPerLevel xp to reach n + 1
 
 	public string playerName = "Survivor";
 	public int level = 1;
@@ -27,7 +27,7 @@ public class PlayerInfo : MonoBehaviour {
 	public int lives = MaxLives;
 	public int fbLife;
 	public int grenades;
-	public int currentLevel;
+	public int currentLevel = 1;
 	public int currentStage = 1;
 	public int currentRewardDay;
 	public DateTime rewardTime;
@@ -45,32 +45,14 @@ public class PlayerInfo : MonoBehaviour {
 	// what a new player starts with: WeaponInfo assets Weapons/<id>, each with full ammo
 	public List<string> startWeapons = new List<string>() { "Wep_Pistol_0", "Wep_Knife_0" };
 
-	NotMuchHere crypt;
-
 	void Awake(){
-		if(instance && instance != this){
-			Destroy(gameObject);
-			return;
-		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
-
-		crypt = NotMuchHere.instance;
-		if(!crypt){
-			crypt = GetComponent<NotMuchHere>();
-		}
-		if(!crypt){
-			crypt = gameObject.AddComponent<NotMuchHere>();
-		}
 
 		LoadPlayerData();
 	}
 
 	void Start(){
-		if(instance != this){
-			return;
-		}
-
 		// a death left pending when the game was closed during the death menu
 		if(PlayerPrefs.GetInt("NeedsDeath", 0) == 1){
 			PlayerPrefs.SetInt("NeedsDeath", 0);
@@ -78,32 +60,21 @@ public class PlayerInfo : MonoBehaviour {
 			PlayerDied();
 		}
 
-		if(CanSendAnalytics()){
-			DateTime first = DateTime.Parse(PlayerPrefs.GetString("FirstPlayed", ToText(UnbiasedTime.Instance.Now())), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
-			AnalyticsManager.instance.StartGrvitum();
-			AnalyticsManager.instance.StartedTheGame();
-			AnalyticsManager.instance.SendDailyActivity(first);
-		}
+		AnalyticsManager.instance.StartGrvitum();
+		AnalyticsManager.instance.StartedTheGame();
+		AnalyticsManager.instance.SendDailyActivity(FromText(PlayerPrefs.GetString("FirstPlayed")));
 	}
 
 	void Update(){
-		if(instance == this && lives < MaxLives){
-			RegenLives();
-		}
+		RegenLives();
 	}
 
 	void OnApplicationQuit(){
-		if(instance == this){
-			SavePlayerData(false);
-		}
-	}
-
-	bool CanSendAnalytics(){
-		return AnalyticsManager.instance && GPGManager.instance;
+		SavePlayerData(false);
 	}
 
 	#region save
-	public void LoadPlayerData(){
+	void LoadPlayerData(){
 		string saved = PlayerPrefs.GetString(SaveKey, string.Empty);
 		if(saved == string.Empty){
 			NewPlayer();
@@ -112,7 +83,7 @@ public class PlayerInfo : MonoBehaviour {
 
 		PlayerData data;
 		XmlSerializer serializer = new XmlSerializer(typeof(PlayerData));
-		using(StringReader reader = new StringReader(crypt.Decrypt(saved))){
+		using(StringReader reader = new StringReader(NotMuchHere.instance.Decrypt(saved))){
 			data = (PlayerData)serializer.Deserialize(reader);
 		}
 
@@ -133,43 +104,24 @@ public class PlayerInfo : MonoBehaviour {
 		hasStarterPack = data.HasStarterPack == 1;
 		currentRewardDay = data.CurrentRewardDay;
 
-		inventory.Clear();
-		if(data.InventoryItems != null){
-			foreach(PlayerInventoryItemData item in data.InventoryItems){
-				inventory[item.ID] = item.Amount;
-			}
+		foreach(PlayerInventoryItemData item in data.InventoryItems){
+			inventory[item.ID] = item.Amount;
 		}
-		goalsProgress.Clear();
-		if(data.GoalItem != null){
-			foreach(PlayerGoalItem item in data.GoalItem){
-				goalsProgress[item.ID] = item.Amount;
-			}
+		foreach(PlayerGoalItem item in data.GoalItem){
+			goalsProgress[item.ID] = item.Amount;
 		}
 
 		RegenLives();
 	}
 
 	void NewPlayer(){
-		level = 1;
-		xp = 0;
-		lives = MaxLives;
-		fbLife = 0;
-		gold = 0;
-		dake = 0;
-		currentLevel = 1;
-		currentStage = 1;
-		currentHealth = maxHealth;
 		grenades = myBag.grenadeCount;
 		lastLifeTime = UnbiasedTime.Instance.Now();
-		inventory.Clear();
-		goalsProgress.Clear();
 
 		foreach(string id in startWeapons){
 			inventory[id] = 1;
 			WeaponInfo weapon = Resources.Load("Weapons/" + id) as WeaponInfo;
-			if(weapon && !string.IsNullOrEmpty(weapon.myStats.ammoID)){
-				inventory[weapon.myStats.ammoID] = Mathf.CeilToInt(weapon.myStats.maxAmmo * myBag.ammoMultiplier);
-			}
+			inventory[weapon.myStats.ammoID] = Mathf.CeilToInt(weapon.myStats.maxAmmo * myBag.ammoMultiplier);
 		}
 
 		PlayerPrefs.SetString("FirstPlayed", ToText(UnbiasedTime.Instance.Now()));
@@ -213,7 +165,7 @@ public class PlayerInfo : MonoBehaviour {
 		XmlSerializer serializer = new XmlSerializer(typeof(PlayerData));
 		using(StringWriter writer = new StringWriter()){
 			serializer.Serialize(writer, data);
-			PlayerPrefs.SetString(SaveKey, crypt.Encrypt(writer.ToString()));
+			PlayerPrefs.SetString(SaveKey, NotMuchHere.instance.Encrypt(writer.ToString()));
 		}
 		PlayerPrefs.Save();
 	}
@@ -223,9 +175,6 @@ public class PlayerInfo : MonoBehaviour {
 	}
 
 	static DateTime FromText(string text){
-		if(string.IsNullOrEmpty(text)){
-			return DateTime.MinValue;
-		}
 		return DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 	}
 	#endregion
@@ -237,7 +186,7 @@ public class PlayerInfo : MonoBehaviour {
 	public void PlayerDied(){
 		int stage = currentStage;
 		int lvl = currentLevel;
-		if(GameManager.instance && GameManager.instance.levelInfo){
+		if(GameManager.instance){
 			stage = GameManager.instance.levelInfo.stage;
 			lvl = GameManager.instance.levelInfo.level;
 		}
@@ -252,14 +201,11 @@ public class PlayerInfo : MonoBehaviour {
 			fbLife--;
 		}
 
-		if(CanSendAnalytics()){
-			AnalyticsManager.instance.SendLostLife(stage, lvl);
-			if(lives <= 0 && fbLife <= 0){
-				AnalyticsManager.instance.SendDied(stage, lvl);
-			}
+		AnalyticsManager.instance.SendLostLife(stage, lvl);
+		if(lives <= 0 && fbLife <= 0){
+			AnalyticsManager.instance.SendDied(stage, lvl);
 		}
 
-		ScheduleNextLifeNotifcation(Mathf.CeilToInt((float)GetTimeToNextLife().TotalMinutes), "A life is back! The horde is waiting.");
 		SavePlayerData(false);
 	}
 
@@ -307,7 +253,7 @@ public class PlayerInfo : MonoBehaviour {
 	#endregion
 
 	#region xp
-	public int GetXPNeeded(){
+	int GetXPNeeded(){
 		return level * XPPerLevel;
 	}
 
@@ -416,13 +362,11 @@ public class PlayerInfo : MonoBehaviour {
 	}
 
 	public void RemoveInventoryItem(string id, int amount, bool save, bool removeAll){
-		if(inventory.ContainsKey(id)){
-			if(removeAll){
-				inventory.Remove(id);
-			}
-			else{
-				inventory[id] = Mathf.Max(inventory[id] - amount, 0);
-			}
+		if(removeAll){
+			inventory.Remove(id);
+		}
+		else{
+			inventory[id] -= amount;
 		}
 		if(save){
 			SavePlayerData(false);

@@ -2,9 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A pooled shot. Fired() sends it along its facing (its right) at myStats.speed; the first
-/// Destructable of another team it touches takes myStats.damage; after that, or after
-/// myStats.range, it goes back to the pool. team is the shooter's: the prefab's value, unless
-/// the shooter sets it (the player does), and it goes back to the prefab's value in the pool.
+/// Destructable of another team (team, the shooter's) it touches takes myStats.damage; after
+/// that, or after myStats.range, it goes back to the pool.
 /// </summary>
 public class Projectile : MonoBehaviour {
 
@@ -12,15 +11,9 @@ public class Projectile : MonoBehaviour {
 	public int team;
 	public bool critical;
 
-	int prefabTeam;
 	bool flying;
 	float travelled;
 	Vector3 direction;
-
-	void Awake()
-	{
-		prefabTeam = team;
-	}
 
 	public void Fired()
 	{
@@ -59,8 +52,6 @@ public class Projectile : MonoBehaviour {
 	void Done()
 	{
 		flying = false;
-		critical = false;
-		team = prefabTeam;
 		ObjectPool.instance.ReturnAnObject(gameObject);
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// The settings panel: control layout (PlayerPrefs "ControlType": 0 right-handed, 1 left-handed)
@@ -7,13 +6,9 @@ using UnityEngine.UI;
 /// </summary>
 public class SettingsMenu : MonoBehaviour {
 	public GameObject menu;
-	public Slider sfxSlider;
 
 	public void ShowMenu(){
 		menu.SetActive(!menu.activeSelf);
-		if(menu.activeSelf && sfxSlider){
-			sfxSlider.value = PlayerPrefs.GetFloat("SFX", 1f);
-		}
 	}
 
 	public void OnClickRightControls(){
@@ -26,22 +21,15 @@ public class SettingsMenu : MonoBehaviour {
 
 	void SetControls(int type){
 		PlayerPrefs.SetInt("ControlType", type);
-		if(MenuSoundManager.instance){
-			MenuSoundManager.instance.PlaySound("ui_button");
-		}
 		if(UIManager.instance){
 			UIManager.instance.SetControllStyle();
 		}
 	}
 
 	/// <summary>
-	/// For the slider: takes its value.
+	/// For the volume slider.
 	/// </summary>
-	public void OnSFXChanged(){
-		SetSFX(sfxSlider.value);
-	}
-
 	public void SetSFX(float volume){
-		PlayerPrefs.SetFloat("SFX", Mathf.Clamp(volume, 0f, 1f));
+		PlayerPrefs.SetFloat("SFX", volume);
 	}
 }

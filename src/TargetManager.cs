@@ -1,18 +1,16 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
-/// What a character can see: the Destructables of another team within range (0 sees all).
+/// What a character can see: the Destructables of another team within range. It looks anew on
+/// every call, so nothing is kept for Died or ShutDown to forget.
 /// </summary>
 public class TargetManager : MonoBehaviour {
 
 	public Destructable owner;
 	public float range;
-	public List<Destructable> targets = new List<Destructable>();
 
 	public Destructable GetClosestTarget()
 	{
-		targets.Clear();
 		Destructable closest = null;
 		float best = float.MaxValue;
 		foreach (Destructable d in FindObjectsOfType<Destructable>())
@@ -21,7 +19,6 @@ public class TargetManager : MonoBehaviour {
 			{
 				continue;
 			}
-			targets.Add(d);
 			float dis = Vector3.Distance(d.transform.position, transform.position);
 			if (dis < best)
 			{
@@ -34,16 +31,14 @@ public class TargetManager : MonoBehaviour {
 
 	public bool CanSee(Transform t)
 	{
-		return t && (range <= 0f || Vector3.Distance(t.position, transform.position) <= range);
+		return Vector3.Distance(t.position, transform.position) <= range;
 	}
 
 	public void Died(Destructable d)
 	{
-		targets.Remove(d);
 	}
 
 	public void ShutDown()
 	{
-		targets.Clear();
 	}
 }

@@ -9,7 +9,8 @@ public class TokenManager : MonoBehaviour {
 	public static TokenManager instance;
 
 	public GameObject tokenPickUp;
-	public int dropped;
+
+	int dropped;
 
 	public void Awake()
 	{
@@ -19,7 +20,7 @@ public class TokenManager : MonoBehaviour {
 	public void DropToken(Vector3 pos)
 	{
 		LevelInfo info = GameManager.instance.levelInfo;
-		if (!tokenPickUp || dropped >= info.maxTokenDrops || Random.Range(0, 100) >= info.tokenDrops)
+		if (dropped >= info.maxTokenDrops || Random.Range(0, 100) >= info.tokenDrops)
 		{
 			return;
 		}

@@ -4,12 +4,13 @@ using UnityEngine;
 /// <summary>
 /// The bootcamp: each TutorialTrigger shows the next step panel (the trigger freezes the player);
 /// the step's button hides it and lets the player go. After the last step the tutorial is done
-/// (PlayerPrefs "Tutorial" = 1) and the shotgun tutorial of the main menu becomes pending.
+/// and the shotgun tutorial of the main menu becomes pending.
 /// </summary>
 public class TutorialManager : MonoBehaviour {
 	public static TutorialManager instance;
 	public List<GameObject> steps = new List<GameObject>();
-	public int currentStep = -1;
+
+	int currentStep = -1;
 
 	void Awake(){
 		instance = this;
@@ -25,7 +26,6 @@ public class TutorialManager : MonoBehaviour {
 		UIManager.instance.playerController.freeze = false;
 
 		if(currentStep == steps.Count - 1){
-			PlayerPrefs.SetInt("Tutorial", 1);
 			if(PlayerPrefs.GetInt("Tutorial_Shotgun", 0) == 0)
 				PlayerPrefs.SetInt("Tutorial_Shotgun", 1);
 			AnalyticsManager.instance.TutorialComplete(GameManager.instance.levelInfo.id);

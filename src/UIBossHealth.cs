@@ -9,7 +9,6 @@ public class UIBossHealth : MonoBehaviour {
 	public static UIBossHealth instance;
 
 	public Slider healthBar;
-	public Image icon;
 
 	public void Awake()
 	{
@@ -20,9 +19,5 @@ public class UIBossHealth : MonoBehaviour {
 	{
 		healthBar.gameObject.SetActive(true);
 		healthBar.value = boss.myStats.health / boss.myStats.maxHealth;
-		if (icon)
-		{
-			icon.sprite = boss.icon;
-		}
 	}
 }

@@ -23,7 +23,7 @@ public class UICombatText : MonoBehaviour {
 
 	public void ShowText(PopUpTypes type, Vector3 worldPos, string text)
 	{
-		GameObject prefab = type == PopUpTypes.critDamage && critPopup ? critPopup : damagePopup;
+		GameObject prefab = type == PopUpTypes.critDamage ? critPopup : damagePopup;
 		GameObject go = ObjectPool.instance.GetAnObject(prefab, 10);
 		go.transform.SetParent(transform);
 		go.transform.position = worldPos;

@@ -9,7 +9,6 @@ using UnityEngine.UI;
 public class UIEndGameSalvage : MonoBehaviour {
 	public static UIEndGameSalvage instance;
 	public GameObject menu;
-	public GameObject goalsPanel;
 	public GameObject closeButton;
 	public Text goalsText;
 	public Transform itemList;
@@ -35,7 +34,6 @@ public class UIEndGameSalvage : MonoBehaviour {
 	}
 
 	public void SetUp(int tokens, bool fromDaily){
-		goalsPanel.SetActive(!fromDaily);
 		numberEarned += tokens;
 
 		int[] counts = new int[tokenIds.Count];

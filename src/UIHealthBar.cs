@@ -15,17 +15,11 @@ public class UIHealthBar : MonoBehaviour {
 	public void SetHealth(float percent)
 	{
 		health = percent;
-		if (fill)
-		{
-			fill.fillAmount = percent;
-		}
+		fill.fillAmount = percent;
 	}
 
 	public void SetPosiition()
 	{
-		if (des)
-		{
-			transform.position = des.transform.position + offset;
-		}
+		transform.position = des.transform.position + offset;
 	}
 }

@@ -20,7 +20,6 @@ public class UIHealthBarManager : MonoBehaviour {
 		go.transform.SetParent(transform);
 		go.SetActive(true);
 		UIHealthBar bar = go.GetComponent<UIHealthBar>();
-		bar.myUnit = unit;
 		bar.des = unit;
 		bar.SetHealth(unit.myStats.health / unit.myStats.maxHealth);
 		bar.SetPosiition();

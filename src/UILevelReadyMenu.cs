@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Shows a stage before it is played, with resupply rows for health, grenades and the ammo of
-/// every gun owned (one ammoItem row per "Wep_" inventory entry, the knife and grenades aside).
+/// every gun owned (one ammoItem row per "Wep_" inventory entry, the knife aside).
 /// </summary>
 public class UILevelReadyMenu : MonoBehaviour {
 	public static UILevelReadyMenu instance;
@@ -17,8 +17,9 @@ public class UILevelReadyMenu : MonoBehaviour {
 	public UIResupplyItem grenadeItem;
 	public GameObject ammoItem;
 	public Transform ammoList;
-	public List<UIResupplyItem> ammoItems = new List<UIResupplyItem>();
 	public string levelID;
+
+	List<UIResupplyItem> ammoItems = new List<UIResupplyItem>();
 
 	void Awake(){
 		instance = this;
@@ -36,7 +37,7 @@ public class UILevelReadyMenu : MonoBehaviour {
 		}
 		ammoItems.Clear();
 		foreach(KeyValuePair<string, int> inv in PlayerInfo.instance.inventory){
-			if(inv.Key.Contains("Wep_") && !inv.Key.Contains("Knife") && !inv.Key.Contains("Grenade")){
+			if(inv.Key.Contains("Wep_") && !inv.Key.Contains("Knife")){
 				GameObject go = Instantiate(ammoItem) as GameObject;
 				go.transform.SetParent(ammoList);
 				UIResupplyItem item = go.GetComponent<UIResupplyItem>();

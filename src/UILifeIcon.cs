@@ -8,9 +8,6 @@ public class UILifeIcon : MonoBehaviour {
 	public Image fill;
 
 	public void SetSFillAmount(float amount){
-		if(!fill){
-			fill = GetComponent<Image>();
-		}
 		fill.fillAmount = amount;
 	}
 }

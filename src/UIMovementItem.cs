@@ -35,11 +35,7 @@ public class UIMovementItem : MonoBehaviour {
 		UIManager ui = UIManager.instance;
 		// in ItemType order; a health pack flies to the grenade icon, which HealthArrived punches
 		GameObject[] icons = { ui.coinIcon, ui.tokenIcon, ui.ammoIcon, ui.grenadeIcon, ui.grenadeIcon, ui.xpIcon, ui.keyIcon };
-		GameObject icon = icons[(int)type];
-		if (icon)
-		{
-			transform.position = Vector3.Lerp(start, icon.transform.position, timer / flyTime);
-		}
+		transform.position = Vector3.Lerp(start, icons[(int)type].transform.position, timer / flyTime);
 		if (timer < flyTime)
 		{
 			return;

@@ -11,7 +11,8 @@ public class UIPurchaseMenu : MonoBehaviour {
 	public GameObject menu;
 	public List<Text> slots = new List<Text>();
 	public GameObject unpaidMessage;
-	public List<PurchaseInfo> products = new List<PurchaseInfo>();
+
+	List<PurchaseInfo> products = new List<PurchaseInfo>();
 
 	void Awake(){
 		instance = this;

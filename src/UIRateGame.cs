@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The prompt to rate the game, raised by PlayerPrefs "NeedRating". Once rated it is not shown
-/// again (PlayerPrefs "HasRated").
+/// The prompt to rate the game, raised by PlayerPrefs "NeedRating".
 /// </summary>
 public class UIRateGame : MonoBehaviour {
 	public static UIRateGame instance;
@@ -16,14 +15,10 @@ public class UIRateGame : MonoBehaviour {
 
 	public void ShowRating(){
 		PlayerPrefs.SetInt("NeedRating", 0);
-		if(PlayerPrefs.GetInt("HasRated", 0) == 1){
-			return;
-		}
 		menu.SetActive(true);
 	}
 
 	public void OnClickRate(){
-		PlayerPrefs.SetInt("HasRated", 1);
 		Application.OpenURL(storeURL);
 		menu.SetActive(false);
 	}

@@ -15,25 +15,20 @@ public class UnitSoundManager : MonoBehaviour {
 	public AudioClip footClip;
 	public AudioClip weaponClip;
 	public int limit = 3;
-	public float volume = 1f;
 
 	public void PlayUnitSound(UnitSoundType type)
 	{
 		AudioClip clip = type == UnitSoundType.foot ? footClip : weaponClip;
-		if (!source || !clip)
-		{
-			return;
-		}
 		AudioChannelManager channels = AudioChannelManager.instacne;
 		bool foot = type == UnitSoundType.foot;
-		if (foot && channels && !channels.CanPlay(clip.name, limit, source, true))
+		if (foot && !channels.CanPlay(clip.name, limit, source, true))
 		{
 			return;
 		}
-		source.PlayOneShot(clip, volume * PlayerPrefs.GetFloat("SFX", 1f));
+		source.PlayOneShot(clip, PlayerPrefs.GetFloat("SFX", 1f));
 		// the channel counts a source only while it plays, so a shot asks once it has started;
 		// past the limit it is stopped
-		if (!foot && channels && !channels.CanPlay(clip.name, limit, source, false))
+		if (!foot && !channels.CanPlay(clip.name, limit, source, false))
 		{
 			source.Stop();
 		}

@@ -20,12 +20,8 @@ public class XPManager : MonoBehaviour {
 
 	public void AddXPItem(int xp, int difficulty, Vector3 pos)
 	{
-		int total = Mathf.CeilToInt(xp * difficultyScale[Mathf.Clamp(difficulty, 0, difficultyScale.Length - 1)]);
-		if (total <= 0)
-		{
-			return;
-		}
-		if (!showFX || !xpOrb)
+		int total = Mathf.CeilToInt(xp * difficultyScale[difficulty]);
+		if (!showFX)
 		{
 			PlayerInfo.instance.AddXP(total);
 			return;

@@ -20,7 +20,7 @@ namespace Facebook.Unity
 
 	public interface ILoginResult : IResult { }
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, POST }
 
 	public static class AppEventName
 	{

@@ -10,11 +10,8 @@ namespace KHD
 		static FlurryAnalytics instance;
 		public static FlurryAnalytics Instance { get { return instance ?? (instance = new FlurryAnalytics()); } }
 
-		public bool debugLog;
-
 		public void SetDebugLogEnabled(bool enabled)
 		{
-			debugLog = enabled;
 		}
 
 		public void LogEventWithParameters(string eventName, Dictionary<string, string> parameters)

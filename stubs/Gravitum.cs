@@ -9,24 +9,17 @@ namespace Gravitum
 {
 	public static class Analytics
 	{
-		public enum Gender { Male, Female }
+		public enum Gender { Male }
 
 		// Every event sent, in order: its name and a copy of its data.
 		public static readonly List<(string name, Dictionary<string, object> data)> Events = new List<(string name, Dictionary<string, object> data)>();
 
-		public static string UserName;
-		public static string UserId;
-		public static Gender? UserGender;
-		public static string FacebookId;
-		public static DateTime? Birthday;
-		public static bool Initialized;
-
-		public static void SetUserName(string name) { UserName = name; Debug.Log("[analytics:gravitum] user name " + name); }
-		public static void SetUserId(string id) { UserId = id; Debug.Log("[analytics:gravitum] user id " + id); }
-		public static void SetGender(Gender gender) { UserGender = gender; Debug.Log("[analytics:gravitum] gender " + gender); }
-		public static void SetFacebookId(string id) { FacebookId = id; Debug.Log("[analytics:gravitum] facebook id " + id); }
-		public static void SetBirthday(DateTime birthday) { Birthday = birthday; Debug.Log("[analytics:gravitum] birthday " + birthday.ToString("yyyy-MM-dd")); }
-		public static void Init() { Initialized = true; Debug.Log("[analytics:gravitum] init"); }
+		public static void SetUserName(string name) { Debug.Log("[analytics:gravitum] user name " + name); }
+		public static void SetUserId(string id) { Debug.Log("[analytics:gravitum] user id " + id); }
+		public static void SetGender(Gender gender) { Debug.Log("[analytics:gravitum] gender " + gender); }
+		public static void SetFacebookId(string id) { Debug.Log("[analytics:gravitum] facebook id " + id); }
+		public static void SetBirthday(DateTime birthday) { Debug.Log("[analytics:gravitum] birthday " + birthday.ToString("yyyy-MM-dd")); }
+		public static void Init() { Debug.Log("[analytics:gravitum] init"); }
 
 		public static void SendEvent(string name, Dictionary<string, object> data)
 		{

@@ -25,13 +25,12 @@ namespace UnityEngine
 			return go;
 		}
 
-		public static void RegisterPrefab(string name, GameObject go) => prefabs[name] = go;
 		public static GameObject Prefab(string name) => name != null && prefabs.TryGetValue(name, out var go) ? go : null;
 
 		public static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !g.IsAsset).ToList();
 
 		public static void SetTouch(Vector2 position, Vector2 deltaPosition) =>
-			nextTouch = new Touch { position = position, deltaPosition = deltaPosition, phase = deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved };
+			nextTouch = new Touch { position = position, deltaPosition = deltaPosition };
 
 		public static void Run(float seconds)
 		{
@@ -376,7 +375,7 @@ namespace UnityEngine
 		static readonly HashSet<Type> engineBases = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(ScriptableObject) };
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-		// The fields Unity would serialize: public or [SerializeField], not [NonSerialized], not readonly,
+		// The fields Unity would serialize: public, not [NonSerialized], not readonly,
 		// of a serializable type. For the engine's own components every field counts.
 		static FieldInfo[] SerializedFields(Type t)
 		{
@@ -386,7 +385,7 @@ namespace UnityEngine
 			{
 				bool engine = x.Assembly == typeof(Object).Assembly;
 				foreach (var f in x.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-					if ((engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType))
+					if ((engine || (f.IsPublic && !f.IsInitOnly)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType))
 						list.Add(f);
 			}
 			return fieldCache[t] = list.ToArray();

@@ -19,9 +19,7 @@ namespace UnityEngine
 		public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
 		public static float fixedDeltaTime { get; set; } = Engine.Frame;
 		public static float deltaTime => Engine.inFixed ? fixedDeltaTime : Engine.Frame * scale;
-		public static float unscaledDeltaTime => Engine.Frame;
 		public static float time => (float)now;
-		public static float realtimeSinceStartup => (float)unscaled;
 
 		internal static void Reset() { now = unscaled = fixedAccum = 0; frames = 0; scale = 1f; fixedDeltaTime = Engine.Frame; }
 	}
@@ -29,7 +27,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message?.ToString() ?? "Null");
-		public static void LogWarning(object message) => Log(message);
 		public static void LogError(object message) => Log(message);
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
 	}
@@ -66,8 +63,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Remove(key); D.ints[key] = value; }
 		public static void SetFloat(string key, float value) { Remove(key); D.floats[key] = value; }
 		public static void SetString(string key, string value) { Remove(key); D.strings[key] = value; }
-		public static bool HasKey(string key) => D.ints.ContainsKey(key) || D.floats.ContainsKey(key) || D.strings.ContainsKey(key);
-		public static void DeleteKey(string key) => Remove(key);
 		public static void DeleteAll() => data = new Data();
 
 		public static void Save()
@@ -104,7 +99,7 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object
 		{
-			if (typeof(T) == typeof(Sprite) || typeof(T) == typeof(AudioClip) || typeof(Texture).IsAssignableFrom(typeof(T)))
+			if (typeof(T) == typeof(Sprite) || typeof(T) == typeof(AudioClip))
 			{
 				if (!cache.TryGetValue(typeof(T).Name + ":" + path, out var a))
 					cache[typeof(T).Name + ":" + path] = a = Placeholder(typeof(T), path);
@@ -157,7 +152,7 @@ namespace UnityEngine
 				if (go is null) Console.Error.WriteLine("Resources: no prefab " + e.GetString());
 				return go;
 			}
-			if (t == typeof(Sprite) || t == typeof(AudioClip) || typeof(Texture).IsAssignableFrom(t)) return Placeholder(t, e.GetString());
+			if (t == typeof(Sprite) || t == typeof(AudioClip)) return Placeholder(t, e.GetString());
 			if (t.IsArray)
 			{
 				var items = e.EnumerateArray().Select(x => Convert(x, t.GetElementType())).ToList();
@@ -178,7 +173,6 @@ namespace UnityEngine
 	}
 
 	// Assets: blank named placeholders (no art or sound ships).
-	public class Texture : Object { }
 	public class Sprite : Object { }
 	public class AudioClip : Object { public float length = 1f; }
 
@@ -206,18 +200,15 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public float speed = 1f;
 		public readonly List<string> triggers = new List<string>();
-		public string lastTrigger;
 
-		public void SetTrigger(string name) { triggers.Add(name); lastTrigger = name; }
+		public void SetTrigger(string name) { triggers.Add(name); }
 	}
 
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying;
 		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
 	}
 
 	[Serializable]
@@ -234,7 +225,6 @@ namespace UnityEngine
 		Keyframe[] k;
 		public AnimationCurve(params Keyframe[] keys) { k = keys ?? new Keyframe[0]; }
 		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => Linear(t0, v0, t1, v1);
 
 		public float Evaluate(float time)
 		{
@@ -247,7 +237,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft }
 
 	[Serializable] public class GUIStyleState { public Color textColor; }
 
@@ -263,17 +253,12 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static string lastLabel;
-		public static void Label(Rect position, string text) => lastLabel = text;
 		public static void Label(Rect position, string text, GUIStyle style) => lastLabel = text;
 	}
-
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
 		public Vector2 position, deltaPosition;
-		public TouchPhase phase;
-		public int fingerId;
 	}
 
 	// Touches come from Engine.SetTouch, one frame each.
@@ -365,7 +350,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+	public enum AnalyticsResult { Ok }
 
 	// Replacement for Unity Analytics: prints each event as "[analytics:unity] name {k=v,...}".
 	public static class Analytics

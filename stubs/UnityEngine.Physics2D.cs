@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (not Unity's code): plain 2D physics. Colliders are boxes (a
-// circle's or polygon's box); each fixed step a body moves by its velocity, with gravity, and stops
+// Stand-in for the Unity engine (not Unity's code): plain 2D physics. Colliders are boxes;
+// each fixed step a body moves by its velocity, with gravity, and stops
 // on the top of a solid collider below it; trigger overlaps send OnTriggerEnter2D/OnTriggerExit2D;
 // Raycast tests the boxes on the layer mask. Nothing more.
 using System;
@@ -9,7 +9,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	[Flags]
-	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
+	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezeAll = 7 }
 	public enum ForceMode2D { Force, Impulse }
 
 	public class Rigidbody2D : Component
@@ -28,16 +28,6 @@ namespace UnityEngine
 		}
 	}
 
-	[Serializable]
-	public struct Bounds
-	{
-		public Vector3 center, size;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents => size * 0.5f;
-		public Vector3 min => center - extents;
-		public Vector3 max => center + extents;
-	}
-
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
@@ -51,8 +41,6 @@ namespace UnityEngine
 			Vector2 p = (Vector2)transform.position + offset;
 			lo += p; hi += p;
 		}
-
-		public Bounds bounds { get { Box(out var lo, out var hi); return new Bounds((lo + hi) / 2, hi - lo); } }
 
 		public Rigidbody2D attachedRigidbody
 		{
@@ -76,30 +64,11 @@ namespace UnityEngine
 		internal override void Local(out Vector2 lo, out Vector2 hi) { lo = -size / 2; hi = size / 2; }
 	}
 
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
-		internal override void Local(out Vector2 lo, out Vector2 hi) { lo = new Vector2(-radius, -radius); hi = new Vector2(radius, radius); }
-	}
-
-	public class PolygonCollider2D : Collider2D
-	{
-		public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-		internal override void Local(out Vector2 lo, out Vector2 hi)
-		{
-			lo = hi = Vector2.zero;
-			if (points == null || points.Length == 0) return;
-			lo = new Vector2(points.Min(p => p.x), points.Min(p => p.y));
-			hi = new Vector2(points.Max(p => p.x), points.Max(p => p.y));
-		}
-	}
-
 	public struct RaycastHit2D
 	{
 		public Vector2 point;
 		public float distance;
 		public Collider2D collider;
-		public Transform transform => collider?.transform;
 		public static implicit operator bool(RaycastHit2D hit) => hit.collider is not null;
 	}
 
@@ -107,7 +76,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		int mask;
-		public int value { get => mask; set => mask = value; }
 		public static implicit operator int(LayerMask m) => m.mask;
 		public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
 	}

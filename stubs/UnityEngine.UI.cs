@@ -20,29 +20,20 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
 		public float fillAmount = 1f;
-		public Type type;
 	}
 
 	public class RawImage : Graphic
 	{
-		public Texture texture;
 		public Rect uvRect = new Rect(0, 0, 1, 1);
 	}
 
-	public class Selectable : Behaviour
-	{
-		public bool interactable = true;
-	}
-
-	public class Button : Selectable { }
+	public class Selectable : Behaviour { }
 
 	public class InputField : Selectable
 	{
@@ -56,11 +47,7 @@ namespace UnityEngine.UI
 		public float value { get => v; set => v = Mathf.Clamp(value, minValue, maxValue); }
 	}
 
-	public class Scrollbar : Selectable
-	{
-		float v;
-		public float value { get => v; set => v = Mathf.Clamp01(value); }
-	}
+	public class Scrollbar : Selectable { }
 }
 
 namespace UnityEngine.EventSystems
@@ -68,8 +55,8 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData { }
 
 	public interface IEventSystemHandler { }
-	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IPointerEnterHandler : IEventSystemHandler { }
+	public interface IPointerExitHandler : IEventSystemHandler { }
+	public interface IPointerDownHandler : IEventSystemHandler { }
+	public interface IPointerUpHandler : IEventSystemHandler { }
 }

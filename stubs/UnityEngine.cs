@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): objects, game objects, components, transforms,
-// coroutine handles and attributes, written plainly from what the game's scripts call.
+// coroutine handles, written plainly from what the game's scripts call.
 // The frame loop, life cycle and Instantiate's copy are in UnityEngine.Engine.cs.
 using System;
 using System.Collections;
@@ -56,8 +56,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -108,20 +106,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-
-		// Searches this object, then its children depth first; only active ones unless includeInactive.
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			if (!includeInactive && !activeInHierarchy) return default;
-			var c = GetComponent<T>();
-			if (c != null) return c;
-			foreach (var k in transform.kids)
-			{
-				c = k.gameObject.GetComponentInChildren<T>(includeInactive);
-				if (c != null) return c;
-			}
-			return default;
-		}
 	}
 
 	public class Component : Object
@@ -132,7 +116,6 @@ namespace UnityEngine
 		public override string name { get => go?.name ?? ""; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 	}
 
 	public class Behaviour : Component
@@ -161,7 +144,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.method == methodName);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -179,13 +161,11 @@ namespace UnityEngine
 			set => localPos = parentT is null ? value : value - parentT.position;
 		}
 		public Quaternion rotation { get => rot; set => rot = value; }
-		public Vector3 eulerAngles { get => rot.eulerAngles; set => rot = Quaternion.Euler(value); }
 		public Vector3 localScale { get => scale; set => scale = value; }
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
 		public Transform root => parentT is null ? this : parentT.root;
 		public int childCount => kids.Count;
-		public Transform GetChild(int index) => kids[index];
 		public IEnumerator GetEnumerator() => kids.ToList().GetEnumerator();
 
 		public void SetParent(Transform p) => SetParent(p, true);
@@ -201,17 +181,6 @@ namespace UnityEngine
 		}
 
 		public void SetAsLastSibling() { if (parentT is null) return; parentT.kids.Remove(this); parentT.kids.Add(this); }
-
-		public Transform Find(string path)
-		{
-			var t = this;
-			foreach (var part in path.Split('/'))
-			{
-				t = t.kids.FirstOrDefault(k => k.name == part);
-				if (t is null) return null;
-			}
-			return t;
-		}
 
 		public void Rotate(float x, float y, float z) => rot = Quaternion.Euler(rot.eulerAngles + new Vector3(x, y, z));
 
@@ -233,7 +202,6 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public Vector2 sizeDelta;
 		public Vector2 anchoredPosition
 		{
 			get => new Vector2(localPosition.x, localPosition.y);
@@ -264,13 +232,4 @@ namespace UnityEngine
 	public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	// Inspector attributes: markers only (SerializeField also tells Instantiate which private fields to copy).
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }
