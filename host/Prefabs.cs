@@ -29,6 +29,12 @@ public static class Prefabs
 		Pick("PickUp_Coin", PickUp.ItemType.coin);
 		Pick("PickUp_Token", PickUp.ItemType.token);
 		Pick("PickUp_XP", PickUp.ItemType.xp);
+		Pick("PickUp_Health", PickUp.ItemType.health);
+		Pick("PickUp_Grenade", PickUp.ItemType.grenade);
+		Pick("PickUp_Key", PickUp.ItemType.key);
+		var ammo = Pick("PickUp_Ammo", PickUp.ItemType.ammo);
+		ammo.amount = 10;
+		ammo.id = "Ammo_9mm";
 		foreach (EffectManager.EffectType t in Enum.GetValues(typeof(EffectManager.EffectType)))
 			Prefab("Effect_" + t, typeof(EffectObject)).GetComponent<EffectObject>().returnDelay = 1f;
 
@@ -93,11 +99,12 @@ public static class Prefabs
 		Box(go, 0.3f, 0.3f, false);
 	}
 
-	static void Pick(string name, PickUp.ItemType type)
+	static PickUp Pick(string name, PickUp.ItemType type)
 	{
 		var go = Prefab(name, typeof(PickUp), typeof(UIMovementItem), typeof(Rigidbody2D));
 		go.GetComponent<PickUp>().type = type;
 		Box(go, 0.4f, 0.4f, false);
+		return go.GetComponent<PickUp>();
 	}
 
 	static void Popup(string name)

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using static Wiring;
 
 /// <summary>
 /// The scenes, built in code: MainMenu, LoadingScene, fbScene and every level Level_L_Stage_S
 /// (one builder, laid out from the level's LevelInfo). Engine.SceneBuilder calls Build while
-/// Engine.Loading holds Awake back; the generic wiring runs on the new objects at the end.
+/// the engine holds Awake back; the generic wiring runs on the new objects at the end.
 /// </summary>
 public static class Scenes
 {
@@ -94,9 +93,17 @@ public static class Scenes
 		var upgrade = Add<UIWeaponUpgrade>();
 		upgrade.notLevel = Obj("notLevel", upgrade.gameObject, typeof(Text));
 		upgrade.notLevel.SetActive(false);
+		// the cost rows: tokens held and needed, each with its icon, and the gold cost
+		upgrade.currentTokens = Add<Text>("currentTokens", upgrade.gameObject);
+		upgrade.tokenIcon1 = Add<Image>("tokenIcon1", upgrade.currentTokens.gameObject);
+		upgrade.upgradeCost = Add<Text>("upgradeCost", upgrade.gameObject);
+		upgrade.TokenIcon2 = Add<Image>("TokenIcon2", upgrade.upgradeCost.gameObject);
+		upgrade.goldCostObj = Obj("goldCostObj", upgrade.gameObject);
+		upgrade.goldCostText = Add<Text>("goldCostText", upgrade.goldCostObj);
 		var shop = Add<WeaponInfoMenu>();
 		shop.weaponIds = new List<string> { "Pistol", "Shotgun", "Knife" };
 		shop.upgradeMarks = shop.weaponIds.Select(id => Obj("upgradeMark" + id, shop.gameObject)).ToList();
+		shop.upgradeMarks.ForEach(m => m.SetActive(false));	// CheckWeapons shows them
 		Add<UIDakeShop>();
 		var store = Add<UIPurchaseMenu>();
 		store.slots = Many<Text>(store.gameObject, 4, "slot");
@@ -212,9 +219,12 @@ public static class Scenes
 			foreach (float x in new[] { 3f, 12f, 22f }) Trigger<TutorialTrigger>(x);
 		}
 		Trigger<CheckPointTrigger>(8f);
+		foreach (var (prefab, x) in new[] { ("PickUp_Ammo", 5f), ("PickUp_Grenade", 6f), ("PickUp_Health", 12f), ("PickUp_Key", 13f) })
+			Spawn(prefab, x);
 		var zoom = Trigger<TriggerCameraZoom>(14f);
-		zoom.zoom = 6f;
-		zoom.ymax = info.yMax;
+		zoom.zoom = 6f;	// zoomed out, the camera rises to keep the ground low on the screen
+		zoom.ymin = info.yMin + 1f;
+		zoom.ymax = info.yMax + 1f;
 		var sight = Trigger<TriggerSightRange>(16f);
 		sight.range = sight.attackRange = 12f;
 		var floorSwitch = Trigger<FloorSwitch>(20f);
@@ -223,9 +233,10 @@ public static class Scenes
 		Box(door, 0.5f, 3f, false).gameObject.layer = GroundLayer;
 		floorSwitch.activatables.Add(door.GetComponent<Activatable>());
 		Trigger<ZoneReduceSpeed>(26f, 3f);
-		var attack = Trigger<AttackTrigger>(30f);
-		attack.aiChar = Spawn("Zombie_Cleaver", 36f).GetComponent<DestructableAICharacter>();
+		var attack = Trigger<AttackTrigger>(30f);	// its cleaver stands out of sight: only the trigger makes it attack
+		attack.aiChar = Spawn("Zombie_Cleaver", 41f).GetComponent<DestructableAICharacter>();
 		attack.myCont = attack.aiChar.transform;
+		attack.aiChar.lookingLeft = true;	// facing the way the player comes
 		var spawn = Trigger<TriggerSpawn>(end - 12f);
 		spawn.spawnPoints = new List<Transform> { Point("spawnPoint", spawn, end - 6f, 0.5f), Point("spawnPoint", spawn, end - 4f, 0.5f) };
 		var swamp = Trigger<TriggerSwampBossZone>(end - 9f, 2f, 3f);
@@ -312,21 +323,4 @@ public static class Scenes
 
 	static List<T> Many<T>(GameObject parent, int n, string name = null) where T : Component =>
 		Enumerable.Range(0, n).Select(i => Add<T>((name ?? typeof(T).Name) + (name == null ? "" : (i + 1).ToString()), parent)).ToList();
-}
-
-/// <summary>LoadingScene's one job: on its first frame, load the scene PlayerPrefs SceneToLoad names.</summary>
-public class SceneLoader : MonoBehaviour
-{
-	void Update()
-	{
-		enabled = false;
-		SceneManager.LoadScene(PlayerPrefs.GetString("SceneToLoad", "MainMenu"));
-	}
-}
-
-/// <summary>A button that goes to a scene (fbScene's back button).</summary>
-public class SceneButton : MonoBehaviour
-{
-	public string scene;
-	public void OnClick() => SceneManager.LoadScene(scene);
 }

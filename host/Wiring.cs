@@ -64,9 +64,9 @@ public static class Wiring
 			Type t = f.FieldType;
 			if (t == typeof(GameObject))
 			{
-				// panels and pop-ups start hidden, as in a scene; icons show
+				// panels and pop-ups start hidden, as in a scene; icons show, but those shown when due
 				var g = Obj(f.Name, c.gameObject);
-				g.SetActive(f.Name.EndsWith("Icon") && f.Name != "adRequestIcon" || f.Name == "icon");
+				g.SetActive(f.Name.EndsWith("Icon") && f.Name != "adRequestIcon" && f.Name != "keyIcon" || f.Name == "icon");
 				f.SetValue(c, g);
 			}
 			else if (t == typeof(Transform)) f.SetValue(c, Obj(f.Name, c.gameObject).transform);

@@ -30,9 +30,22 @@ public class FBholder : MonoBehaviour {
 		}
 		FB.LogInWithReadPermissions(new List<string>() { "public_profile", "user_friends" }, (ILoginResult result) => {
 			if(FB.IsLoggedIn){
+				GiveFacebookLife();
 				LoadScores();
 			}
 		});
+	}
+
+	/// <summary>
+	/// A player's first Facebook login gives the Facebook life, once.
+	/// </summary>
+	void GiveFacebookLife(){
+		if(PlayerPrefs.GetInt("FacebookLifeGiven", 0) == 1){
+			return;
+		}
+		PlayerPrefs.SetInt("FacebookLifeGiven", 1);
+		PlayerInfo.instance.fbLife = 1;
+		PlayerInfo.instance.SavePlayerData(false);
 	}
 
 	void LoadScores(){

@@ -74,7 +74,7 @@ public class LevelButton : MonoBehaviour {
 					
 					PlayerInfo.instance.goalsProgress.Add(key,1);
 				}
-				else if(PlayerInfo.instance.currentStage > stage){
+				else if(PlayerInfo.instance.currentLevel == levelNum && PlayerInfo.instance.currentStage > stage){
 					starscount = 1;
 					
 					PlayerInfo.instance.goalsProgress.Add(key,1);

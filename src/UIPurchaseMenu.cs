@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The store: category c lists the products Resources "Purchases/&lt;c&gt;_0", "&lt;c&gt;_1", ...
-/// in the slots. There is no store billing here: every purchase is answered "unpaid".
+/// in the slots. A purchase asks the store's billing; a paid product is delivered and saved.
 /// </summary>
 public class UIPurchaseMenu : MonoBehaviour {
 	public static UIPurchaseMenu instance;
@@ -34,8 +34,23 @@ public class UIPurchaseMenu : MonoBehaviour {
 	}
 
 	public void OnClickBuy(int slot){
-		AnalyticsManager.instance.SendAttemptIAP(products[slot].id);
-		Debug.Log("[billing] " + products[slot].id + ": unpaid");
-		unpaidMessage.SetActive(true);
+		PurchaseInfo p = products[slot];
+		AnalyticsManager.instance.SendAttemptIAP(p.id);
+		if(!Billing.Purchase(p.id)){
+			unpaidMessage.SetActive(true);
+			return;
+		}
+
+		// delivered as the product's item and amount say
+		switch(p.item){
+			case "gold": PlayerInfo.instance.AddGold(p.amount); break;
+			case "dake": PlayerInfo.instance.AddDake(p.amount, false); break;
+			case "starter":
+				PlayerInfo.instance.hasStarterPack = true;
+				MainMenuController.instance.SetMulti();
+				break;
+		}
+		PlayerInfo.instance.SavePlayerData(false);
+		AnalyticsManager.instance.SendMadeIAP(p.id, p.cost);
 	}
 }

@@ -220,6 +220,15 @@ public class UIWeaponUpgrade : MonoBehaviour {
 
         goldCostText.text = PlayerInfo.instance.GetCommas(goldCost);
 
+        // Without a next level there is nothing to buy: the buy button and the cost rows hide.
+        upgradeCost.gameObject.SetActive(nextWep != null);
+        currentTokens.gameObject.SetActive(nextWep != null);
+        if(nextWep == null)
+        {
+            buttonBuy.SetActive(false);
+            goldCostObj.SetActive(false);
+        }
+
         if(nextWep != null)
         {
             upgradeCost.text = PlayerInfo.instance.GetCommas(nextWep.myStats.cost);

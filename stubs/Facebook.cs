@@ -1,8 +1,12 @@
 // Stand-in for the Facebook SDK for Unity (namespace Facebook.Unity): login signs a local
-// player in, graph requests answer an empty but valid result, app events are printed.
+// player in; the graph keeps the scores posted to /me/scores in facebook_scores.json in the save
+// folder (user id -> score; other users' entries stand for friends) and answers /app/scores
+// from it; app events are printed.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -48,12 +52,10 @@ namespace Facebook.Unity
 	{
 		public const string LocalUserId = "fb_local_player";
 
-		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
 		public static void Init(Action onInitComplete = null)
 		{
-			IsInitialized = true;
 			if (onInitComplete != null) onInitComplete();
 		}
 
@@ -81,18 +83,25 @@ namespace Facebook.Unity
 		{
 			string args = formData == null ? "" : " {" + string.Join(", ", formData.Select(p => p.Key + "=" + p.Value)) + "}";
 			Debug.Log("[facebook] " + method + " " + query + args);
-			LocalResult result = new LocalResult();
-			if (method == HttpMethod.GET)
+			// the game's only requests: POST /me/scores and GET /app/scores
+			var scores = ReadScores();
+			LocalResult result = new LocalResult { ResultDictionary = new Dictionary<string, object>() };
+			if (method == HttpMethod.POST)
 			{
-				result.RawResult = "{\"data\":[]}";
-				result.ResultDictionary = new Dictionary<string, object> { { "data", new List<object>() } };
+				scores[AccessToken.CurrentAccessToken.UserId] = long.Parse(formData["score"]);
+				File.WriteAllText(ScoresFile, JsonSerializer.Serialize(scores));
+				result.ResultDictionary["success"] = true;
 			}
 			else
-			{
-				result.RawResult = "{\"success\":true}";
-				result.ResultDictionary = new Dictionary<string, object> { { "success", true } };
-			}
+				result.ResultDictionary["data"] = scores.Select(p => (object)new Dictionary<string, object> {
+					{ "score", p.Value }, { "user", new Dictionary<string, object> { { "id", p.Key } } } }).ToList();
+			result.RawResult = JsonSerializer.Serialize(result.ResultDictionary);
 			if (callback != null) callback(result);
 		}
+
+		static string ScoresFile => Path.Combine(Environment.GetEnvironmentVariable("GAME_SAVE_DIR") is { Length: > 0 } d ? d : "save", "facebook_scores.json");
+
+		static Dictionary<string, long> ReadScores() =>
+			File.Exists(ScoresFile) ? JsonSerializer.Deserialize<Dictionary<string, long>>(File.ReadAllText(ScoresFile)) : new Dictionary<string, long>();
 	}
 }

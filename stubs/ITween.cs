@@ -8,15 +8,15 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public Vector3 from;
-	public Vector3 to;
-	public Vector3 punch;
-	public bool isPunch;
-	public string easeType;
-	public float time = 1f;
-	public float delay;
-	public float elapsed;
-	public bool running;
+	Vector3 from;
+	Vector3 to;
+	Vector3 punch;
+	bool isPunch;
+	string easeType;
+	float time = 1f;
+	float delay;
+	float elapsed;
+	bool running;
 
 	public static void ScaleFrom(GameObject target, Hashtable args)
 	{

@@ -1,6 +1,6 @@
 // Stand-in for the Supersonic (rewarded video ads) SDK: a video is always available; showing it
-// completes at once with the outcome that Supersonic.Outcome names (tests set it), calling the
-// listeners of SupersonicEvents.
+// completes at once with the outcome that the environment variable GAME_AD_OUTCOME names
+// (Rewarded, ClosedEarly or Failed; Rewarded when unset), calling the listeners of SupersonicEvents.
 using System;
 using UnityEngine;
 
@@ -24,10 +24,10 @@ public static class SupersonicEvents
 
 public class Supersonic
 {
-	public enum AdOutcome { Rewarded, ClosedEarly, Failed }
+	enum AdOutcome { Rewarded, ClosedEarly, Failed }
 
 	// How the next shown video ends.
-	public static AdOutcome Outcome = AdOutcome.Rewarded;
+	static AdOutcome Outcome => Enum.TryParse(Environment.GetEnvironmentVariable("GAME_AD_OUTCOME"), true, out AdOutcome o) ? o : AdOutcome.Rewarded;
 
 	public static SupersonicIAgent Agent { get; } = new LocalAgent();
 

@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		// ---- host-facing API ----
 		public static Func<string, bool> SceneBuilder;
-		public static bool Loading { get; private set; }
 		public static bool QuitRequested { get; set; }
 		public static string CurrentScene { get; private set; } = "";
 
@@ -84,7 +83,7 @@ namespace UnityEngine
 			Time.Reset();
 			QuitRequested = false;
 			CurrentScene = "";
-			Loading = inFrame = inFixed = loadingNow = false;
+			loading = inFrame = inFixed = loadingNow = false;
 			PlayerPrefs.Reload();
 			Resources.cache.Clear();
 			GUI.lastLabel = null;
@@ -97,7 +96,7 @@ namespace UnityEngine
 		internal static bool inFixed;
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
-		static bool inFrame, loadingNow;
+		static bool inFrame, loadingNow, loading;
 		static string pendingScene;
 		static Touch? nextTouch;
 
@@ -172,14 +171,14 @@ namespace UnityEngine
 		// Awake when first active, OnEnable/OnDisable as active-and-enabled changes, coroutines stop when inactive.
 		internal static void Refresh(GameObject go)
 		{
-			if (Loading) return;
+			if (loading) return;
 			foreach (var c in go.components.ToArray()) RefreshComponent(c);
 			foreach (var k in go.transform.kids.ToArray()) Refresh(k.gameObject);
 		}
 
 		internal static void RefreshComponent(Component c)
 		{
-			if (Loading || c.destroyed || !(c is MonoBehaviour mb) || c.go.IsAsset) return;
+			if (loading || c.destroyed || !(c is MonoBehaviour mb) || c.go.IsAsset) return;
 			var go = c.go;
 			if (go.activeInHierarchy && !mb.awoken) { mb.awoken = true; Send(mb, Awake); }
 			bool on = go.activeInHierarchy && mb.on && !mb.destroyed;
@@ -307,12 +306,12 @@ namespace UnityEngine
 		{
 			if (inFrame || loadingNow) { pendingScene = name; return; }
 			var old = objects.Where(g => !g.destroyed && !g.IsAsset && g.transform.parentT is null && !g.keep).ToList();
-			loadingNow = Loading = true;
+			loadingNow = loading = true;
 			try
 			{
 				bool ok;
 				try { ok = SceneBuilder != null && SceneBuilder(name); }
-				finally { Loading = false; }
+				finally { loading = false; }
 				if (!ok) { Console.WriteLine("Unknown scene: " + name); return; }
 				foreach (var g in old) DestroyNow(g);
 				CurrentScene = name;

@@ -198,11 +198,10 @@ namespace UnityEngine
 		}
 	}
 
+	// No animation plays: a trigger changes nothing.
 	public class Animator : Behaviour
 	{
-		public readonly List<string> triggers = new List<string>();
-
-		public void SetTrigger(string name) { triggers.Add(name); }
+		public void SetTrigger(string name) { }
 	}
 
 	public class ParticleSystem : Component

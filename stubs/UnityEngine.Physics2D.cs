@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): plain 2D physics. Colliders are boxes;
-// each fixed step a body moves by its velocity, with gravity, and stops
-// on the top of a solid collider below it; trigger overlaps send OnTriggerEnter2D/OnTriggerExit2D;
-// Raycast tests the boxes on the layer mask. Nothing more.
+// each fixed step a body moves by its velocity, with gravity, stops on the top of a solid
+// collider below it and against the side of a solid box without a body; trigger overlaps send
+// OnTriggerEnter2D/OnTriggerExit2D; Raycast tests the boxes on the layer mask. Nothing more.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,21 +9,20 @@ using System.Linq;
 namespace UnityEngine
 {
 	[Flags]
-	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezeAll = 7 }
+	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 	public enum ForceMode2D { Force, Impulse }
 
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
 		public float gravityScale = 1f;
-		public float mass = 1f;
 		public bool isKinematic;
 		public RigidbodyConstraints2D constraints;
 		internal Vector2 force;
 
 		public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
 		{
-			if (mode == ForceMode2D.Impulse) velocity += f / mass;
+			if (mode == ForceMode2D.Impulse) velocity += f;
 			else force += f;
 		}
 	}
@@ -137,17 +136,18 @@ namespace UnityEngine
 				var rb = go.GetComponent<Rigidbody2D>();
 				if (rb is null) continue;
 				var v = rb.velocity;
-				if (!rb.isKinematic) v += (rb.force / rb.mass + gravity * rb.gravityScale) * dt;
+				if (!rb.isKinematic) v += (rb.force + gravity * rb.gravityScale) * dt;
 				rb.force = Vector2.zero;
 				if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
 				if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
 				var step = v * dt;
-				if (!rb.isKinematic && step.y < 0)
+				if (rb.isKinematic || (step.y >= 0 && step.x == 0)) { rb.velocity = v; rb.transform.position += (Vector3)step; continue; }
+				var own = cols.Where(b => b.rb == rb && !b.c.isTrigger).ToList();
+				Vector2 pos = rb.transform.position;
+				Vector2 lo = own.Count > 0 ? new Vector2(own.Min(b => b.lo.x), own.Min(b => b.lo.y)) : pos;
+				Vector2 hi = own.Count > 0 ? new Vector2(own.Max(b => b.hi.x), own.Max(b => b.hi.y)) : pos;
+				if (step.y < 0)
 				{
-					var own = cols.Where(b => b.rb == rb && !b.c.isTrigger).ToList();
-					Vector2 pos = rb.transform.position;
-					Vector2 lo = own.Count > 0 ? new Vector2(own.Min(b => b.lo.x), own.Min(b => b.lo.y)) : pos;
-					Vector2 hi = own.Count > 0 ? new Vector2(own.Max(b => b.hi.x), own.Max(b => b.hi.y)) : pos;
 					float top = float.NegativeInfinity;
 					foreach (var g in cols)
 						if (!g.c.isTrigger && g.rb != rb && (g.rb is null || g.rb.isKinematic)
@@ -155,6 +155,15 @@ namespace UnityEngine
 							top = Math.Max(top, g.hi.y);
 					if (!float.IsNegativeInfinity(top)) { step.y = top - lo.y; v.y = 0; }
 				}
+				// a solid box without a body (a wall, a door) stops a body moving into its side
+				if (step.x != 0)
+					foreach (var g in cols)
+						if (!g.c.isTrigger && g.rb is null && lo.y + step.y < g.hi.y - 0.05f && hi.y + step.y > g.lo.y + 0.05f
+							&& (step.x > 0 ? hi.x <= g.lo.x + 0.05f && hi.x + step.x > g.lo.x : lo.x >= g.hi.x - 0.05f && lo.x + step.x < g.hi.x))
+						{
+							step.x = step.x > 0 ? g.lo.x - hi.x : g.hi.x - lo.x;
+							v.x = 0;
+						}
 				rb.velocity = v;
 				rb.transform.position += (Vector3)step;
 			}

@@ -42,9 +42,8 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		public float minValue = 0f, maxValue = 1f;
 		float v;
-		public float value { get => v; set => v = Mathf.Clamp(value, minValue, maxValue); }
+		public float value { get => v; set => v = Mathf.Clamp01(value); }
 	}
 
 	public class Scrollbar : Selectable { }

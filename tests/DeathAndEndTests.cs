@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static Supersonic;
 
 public class DeathAndEndTests : Play
 {
@@ -61,10 +60,10 @@ public class DeathAndEndTests : Play
 		Pi.lives = 1;
 		EnterLevel(1, 1);
 		Die();
-		Outcome = AdOutcome.ClosedEarly;
+		Ad("ClosedEarly");
 		Go("GameManager OnClickViewAd", "wait 5");
 		Assert.True(Gm.adCutout.activeSelf);
-		Outcome = AdOutcome.Failed;
+		Ad("Failed");
 		Go("GameManager OnClickRewatch", "wait 5");
 		Assert.True(Gm.adFailed.activeSelf && Pi.lives == 1);
 		Do("GameManager OnClickContinueFromFailed");
@@ -72,7 +71,7 @@ public class DeathAndEndTests : Play
 		Go("GameManager OnClickReSpawn", "wait 0.2");
 		Assert.Equal("MainMenu", Engine.CurrentScene);
 
-		Pi.fbLife = 1;
+		Do("MainMenuController OnClickFB");	// the first login gives the Facebook life
 		EnterLevel(1, 1);
 		Die();
 		Assert.True(Gm.adRequestDeathMenu.activeSelf);
@@ -109,8 +108,6 @@ public class DeathAndEndTests : Play
 		var gm = Gm;
 		Go("GameManager OnClickRestart", "wait 0.2");
 		Assert.True(Engine.CurrentScene == "Level_1_Stage_1" && gm != Gm);
-		Go("GameManager OnClickNext", "wait 0.2");
-		Assert.True(Engine.CurrentScene == "MainMenu" && MapController.instance.stageMenu.activeSelf);
 	}
 
 	[Fact]
@@ -135,9 +132,9 @@ public class DeathAndEndTests : Play
 		Assert.False(P.freeze);
 		Go("AdRewards OnClickRequest", "AdRewards OnClickWatch", "wait 1.5");
 		Assert.False(ads.adSuccessMenu.activeSelf || P.freeze);
-		foreach (var (o, menu) in new[] { (AdOutcome.Failed, ads.adFailedMenu), (AdOutcome.ClosedEarly, ads.adCut) })
+		foreach (var (o, menu) in new[] { ("Failed", ads.adFailedMenu), ("ClosedEarly", ads.adCut) })
 		{
-			Outcome = o;
+			Ad(o);
 			Go("AdRewards OnClickRequest", "AdRewards OnClickWatch", "wait 1.5");
 			Assert.True(menu.activeSelf && P.freeze);
 			Do("AdRewards OnClickClose");
@@ -172,13 +169,15 @@ public class DeathAndEndTests : Play
 		Assert.DoesNotContain("/me/scores", Do("UIManager EndLevel"));
 		Assert.Equal((2, 1), (Pi.currentLevel, Pi.currentStage));
 
-		// level 2 stage 2 raises the starter offer once
-		var l = Gm.levelInfo = ScriptableObject.CreateInstance<LevelInfo>();
-		(l.id, l.level, l.stage, l.nextLevel, l.nextStage) = ("Level_2_Stage_2", 2, 2, 2, 3);
+		// level 2 stage 2 raises the starter offer once, and Play goes on to stage 3
+		Go("GameManager OnClickNext", "wait 0.2", "MapController OnClickLevel 2", "MapController OnClickStage 2", "UILevelReadyMenu OnClickPlay", "wait 0.2");
 		Do("UIManager EndLevel");
 		Assert.Equal((1, 1), (Pref("NeedStarter1"), Pref("NeedStarter")));
 		PlayerPrefs.SetInt("NeedStarter", 0);
 		Do("UIManager EndLevel");
 		Assert.Equal(0, Pref("NeedStarter"));
+		Go("GameManager OnClickNext", "wait 0.2", "MainMenuController OnClickPlay");
+		Assert.Equal("Level_2_Stage_3", UILevelReadyMenu.instance.levelID);
+		Assert.StartsWith("A fishing hut", UILevelReadyMenu.instance.description.text);
 	}
 }

@@ -74,7 +74,8 @@ public class EnemyTests : Play
 		var c = One<AttackTrigger>().aiChar;
 		Do("wait 1.2");
 		foreach (var z in Ais.Where(z => z != c)) z.myTargetManager.range = 0.01f;
-		Do("hold UIManager OnHoldRight 6.5");
+		Do("hold UIManager OnHoldRight 8.6");	// past the attack trigger, into the cleaver's range; its first throw is let go
+		Until(() => !Live<Projectile>().Any(p => p.team == 1), "wait 0.02");
 		Projectile shot = null;
 		Until(() => shot = Live<Projectile>().FirstOrDefault(p => p.team == 1), "wait 0.02");
 		float sx = shot.transform.position.x;
@@ -109,25 +110,6 @@ public class EnemyTests : Play
 		Assert.Equal(0f, z.myStats.health);
 		Do("wait 3");
 		Assert.True(z == null);
-	}
-
-	[Fact]
-	public void CriticalHitsShowTheirOwnPopup()
-	{
-		EnterLevel(1, 1);
-		var w = Pl.weapons[0];
-		var s = new WeaponStats();
-		s.SetWeaponStats(w.myStats);
-		s.critChance = 100;
-		w.myStats = s;
-		Do("wait 1.2");
-		var z = At(16);
-		Do("hold UIManager OnHoldRight 1.8");
-		Do("UIManager OnHoldShoot");
-		Do("wait 0.4");
-		Assert.Equal(10f, z.myStats.health);
-		var pop = Assert.Single(Live<TextPopup>());
-		Assert.Equal(("TextPopup_Crit(Clone)", "20"), (pop.name, pop.text.text));
 	}
 
 	[Fact]

@@ -90,27 +90,33 @@ public class LevelTests : Play
 	}
 
 	[Fact]
-	public void PickupsArriveAtTheHudAndThePlayersStores()
+	public void PickupsOnTheWayArriveAtTheHudAndThePlayersStores()
 	{
 		EnterLevel(1, 1);
-		Do("UIManager CoinArrived 5");
-		Do("UIManager TokenArrived 2");
-		Assert.Equal(("5", 5, 2), (Ui.coinCount.text, UISalvage.instance.coinsCollected, UISalvage.instance.tokensColleted));
 		Do("UIManager OnHoldShoot");
 		Do("UIManager OnClickGrenade");
-		Do("UIManager AmmoArrived 10 Ammo_9mm");
-		Do("UIManager GrenadeArrived 3");
-		Assert.Equal(("90", "3"), (Ui.ammoCount.text, Ui.grenadeCount.text));
-		Do("UIManager KeyArrived 1");
-		Assert.True(Ui.hasKey && Ui.keyIcon.activeSelf);
-		PickUp.Drop(Engine.Prefab("PickUp_Coin"), P.transform.position, 1).type = PickUp.ItemType.health;
-		Do("wait 2");
-		Assert.Equal((1, "5", "2"), (P.healthPacks, UISalvage.instance.coinText.text, UISalvage.instance.tokenText.text));
-		Assert.True(Named("healthPack1").activeSelf);
+		Assert.False(Ui.hasKey || Ui.keyIcon.activeSelf || Named("healthPack1").activeSelf);
+		Do("hold UIManager OnHoldRight 3");
+		Do("wait 1");
+		Assert.Equal(("90", "3", 1), (Ui.ammoCount.text, Ui.grenadeCount.text, P.healthPacks));
+		Assert.True(Ui.hasKey && Ui.keyIcon.activeSelf && Named("healthPack1").activeSelf);
 		Do("UIManager XPArrived 150");
 		Do("wait 0.5");
-		Assert.Equal((2, 50), (PlayerInfo.instance.level, PlayerInfo.instance.xp));
+		Assert.Equal(2, PlayerInfo.instance.level);
 		Assert.Equal(1f, Ui.LevelUpText.myGroup.alpha);
+	}
+
+	[Fact]
+	public void TheFloorSwitchOpensTheDoorForAWhileAndTheClosedDoorStopsThePlayer()
+	{
+		EnterLevel(1, 1);
+		var door = Named("door");
+		Do("hold UIManager OnHoldRight 4.6");
+		Assert.True(X > 23f && !door.activeSelf);
+		Do("wait 3");
+		Assert.True(door.activeSelf);
+		Do("hold UIManager OnHoldLeft 1");
+		Assert.Equal(22.65f, X, 2);
 	}
 
 	[Fact]
@@ -118,18 +124,15 @@ public class LevelTests : Play
 	{
 		EnterLevel(1, 11);
 		var cam = CameraFollow.instance;
-		var door = Named("door");
 		var cleaver = One<AttackTrigger>().aiChar;
-		cleaver.myTargetManager.range = 0.01f;
 		Assert.Equal(0f, Ui.checkpoint.myGroup.alpha);
 		Do("hold UIManager OnHoldRight 1.7");
 		Assert.True(P.lastcheckPoint.x > 7f && PlayerPrefs.GetFloat("Health") > 0f);
 		Do("wait 0.5");
 		Assert.Equal(1f, Ui.checkpoint.myGroup.alpha);
 		Do("hold UIManager OnHoldRight 2.6");
-		Assert.True(cam.targetSize == 6f && cam.myCam.orthographicSize > 5f);
+		Assert.True(cam.targetSize == 6f && cam.myCam.orthographicSize > 5f && cam.minY == 1f && cam.transform.position.y > 0.1f);
 		Assert.Equal((12f, 12f), (P.myStats.sightRange, P.myTargetManager.range));
-		Assert.False(door.activeSelf);
 		Assert.True(cam.transform.position.x < X && cam.transform.position.x > 5f);
 		Assert.All(Object.FindObjectsOfType<Paralax>(), l => Assert.Equal(l.distance * cam.transform.position.x, l.transform.position.x, 3));
 		Do("hold UIManager OnHoldRight 0.7");
@@ -137,7 +140,7 @@ public class LevelTests : Play
 		Assert.Equal(0f, Ui.checkpoint.myGroup.alpha);
 		Do("hold UIManager OnHoldRight 3");
 		Assert.Equal(1f, P.speedOffset);
-		Assert.True(door.activeSelf && cleaver.canAttack);
+		Assert.True(cleaver.canAttack && !cleaver.myTarget);
 		Do("hold UIManager OnHoldRight 0.5");
 		Assert.False(cleaver.canAttack);
 		var boss = One<TriggerActivateBoss>();

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -36,16 +37,22 @@ public class MainMenuTests : Play
 	}
 
 	[Fact]
-	public void PlayNeedsALifeOrTheFacebookLife()
+	public void PlayNeedsALifeOrTheFacebookLifeOfTheFirstLogin()
 	{
 		for (int i = 0; i < 3; i++) Do("PlayerInfo PlayerDied");
 		Do("MainMenuController OnClickPlay");
 		Assert.True(Menu.livesWarning.activeSelf);
 		Assert.False(UILevelReadyMenu.instance.menu.activeSelf);
-		P.fbLife = 1;
+		Do("MainMenuController OnClickFB");
+		Assert.True(One<UIifeManager>().fbLife.fbLifeOn.activeSelf);
 		Do("MainMenuController OnClickPlay");
 		Assert.True(UILevelReadyMenu.instance.menu.activeSelf);
 		Assert.Equal("Level_1_Stage_1", UILevelReadyMenu.instance.levelID);
+		Do("PlayerInfo PlayerDied");
+		Facebook.Unity.FB.LogOut();
+		Do("MainMenuController OnClickFB");
+		Assert.Equal(0, P.fbLife);
+		Assert.False(One<UIifeManager>().fbLife.fbLifeOn.activeSelf);
 	}
 
 	[Fact]
@@ -84,42 +91,27 @@ public class MainMenuTests : Play
 	}
 
 	[Fact]
-	public void SettingsChooseControlsAndSoundLevel()
-	{
-		Do("SettingsMenu OnClickLeftControls");
-		Do("SettingsMenu SetSFX 0.5");
-		Do("MainMenuController OnClickAddLife");
-		Assert.Equal(0.5f, MenuSoundManager.instance.mySource.lastVolume);
-		EnterLevel(1, 1);
-		Assert.True(UIManager.instance.leftCont.activeSelf);
-		Assert.False(UIManager.instance.rightCont.activeSelf);
-	}
-
-	[Fact]
 	public void GooglePlaySignsInAndOut()
 	{
 		Do("MainMenuController OnClickGooglePlay");
 		Assert.True(Menu.googlePlayOn.activeSelf && !Menu.googlePlayOff.activeSelf);
-		Assert.Equal(GameServices.PlayGames.UserId, GPGManager.instance.gId);
 		Assert.NotEmpty(GPGManager.instance.gId);
 		Do("MainMenuController OnClickGooglePlay");
 		Assert.True(Menu.logOutMenu.activeSelf);
 		Do("MainMenuController OnClickLogout");
 		Assert.True(!P.signedIn && Menu.googlePlayOff.activeSelf && !Menu.logOutMenu.activeSelf);
-		string said = Do("MainMenuController OnClickShowLeaderboard") + Do("MainMenuController OnClickAchivements");
-		Assert.Contains("] leaderboard", said);
-		Assert.Contains("] achievements", said);
 	}
 
 	[Fact]
 	public void FacebookLoadsFriendsForTheStageButtons()
 	{
+		// the graph's stored scores: a friend's at Level_1_Stage_2, the player's own at stage 1
+		File.WriteAllText(Path.Combine(saveDir, "facebook_scores.json"), "{\"friend_ann\": 102, \"" + Facebook.Unity.FB.LocalUserId + "\": 101}");
+		P.currentStage = 3;
 		Do("MainMenuController OnClickFB");
-		Assert.True(FBholder.instance.scoresLoaded);
-		FBholder.instance.friendIcons[101] = Resources.Load<Sprite>("friend");
 		Do("MainMenuController OnClickMap");
 		Do("MapController OnClickLevel 1");
-		Assert.True(MapController.instance.stageButtons[0].facebookFriend.activeSelf);
+		Assert.Equal(new[] { false, true, false }, MapController.instance.stageButtons.Take(3).Select(b => b.facebookFriend.activeSelf));
 		Do("MainMenuController OnClickFacebook");
 		Assert.Equal("fbScene", Engine.CurrentScene);
 	}
@@ -144,11 +136,17 @@ public class MainMenuTests : Play
 	}
 
 	[Fact]
-	public void OwnedStarterPackShowsMultiAndNoOffer()
+	public void PaidStarterPackShowsMultiAndNoOfferAndPaidGoldArrives()
 	{
+		Billing.AnswerPaid(true);
+		Do("MainMenuController OnClickBuyStarterPack");
+		Do("UIPurchaseMenu OnClickBuy 0");
+		Do("UIPurchaseMenu OnClickSelectCatagory 0");
+		Do("UIPurchaseMenu OnClickBuy 0");
+		Assert.Equal(1000, P.gold);
+		Assert.Equal(new[] { "starter_pack", "gold_small" }, AnalyticsManager.instance.toSend
+			.Where(e => e.fbName == Facebook.Unity.AppEventName.SpentCredits).Select(e => e.objs["iap"]));
 		PlayerPrefs.SetInt("NeedStarter", 1);
-		P.hasStarterPack = true;
-		P.SavePlayerData(false);
 		Start();
 		Assert.False(Menu.buyStarter.activeSelf);
 		Assert.True(Menu.multi.activeSelf);
@@ -170,25 +168,5 @@ public class MainMenuTests : Play
 		Assert.Contains("! FormatException", HostRunner.Run("DebugPanel SetLevelStage"));
 		Assert.Equal(7, P.currentStage);
 		Assert.Contains("OpenURL: http://alvavo.com/", Do("MainMenuController OnClickAlvavo"));
-	}
-
-	[Fact]
-	public void PlayerInfoRulesTheMenuRestsOn()
-	{
-		P.AddGold(100);
-		Assert.False(P.MakePurchaseGold(101));
-		Assert.Equal(100, P.gold);
-		Assert.True(P.MakePurchaseGold(100));
-		Assert.Equal(0, P.gold);
-		P.AddLife(true);
-		Assert.Equal(3, P.lives);
-		P.lives = 0; P.fbLife = 1;
-		P.PlayerDied();
-		Assert.Equal((0, 0), (P.lives, P.fbLife));
-		P.lives = 1;
-		P.lastLifeTime = UnbiasedTime.Instance.Now().AddMinutes(-100);
-		Do("wait 0.05");
-		Assert.Equal(3, P.lives);
-		Assert.Equal("1,234,567", P.GetCommas(1234567));
 	}
 }

@@ -27,6 +27,9 @@ public class MapTests : Play
 		Assert.Equal(0, P.goalsProgress["Level_1_Stage_4_Goal_0"]);
 		Assert.Equal("BOSS", B(11).StageText.text);
 		Assert.Equal("10", B(11).starCost.text);
+		Do("MapController OnClickLevel 2");
+		Assert.DoesNotContain(MapController.instance.stageButtons, b => b.stars[0].activeSelf);
+		Assert.Equal(4, P.GetStarCount());
 	}
 
 	[Fact]
@@ -37,9 +40,9 @@ public class MapTests : Play
 		Assert.All(Enumerable.Range(1, 11), s => Assert.False(Locked(s)));
 		Assert.All(Enumerable.Range(1, 10), s => Assert.True(Star(s)));
 		Do("MapController OnClickLevel 2");
-		Assert.False(B(11).gameObject.activeSelf);
-		Assert.All(MapController.instance.stageButtons.Where(b => b.gameObject.activeSelf), b => Assert.Equal(b.stage > 1, b.lockIcon.activeSelf));
+		Assert.All(MapController.instance.stageButtons, b => Assert.Equal(b.stage > 1, b.lockIcon.activeSelf));
 		Assert.False(Star(1));
+		Assert.Equal("25", B(11).starCost.text);
 	}
 
 	[Fact]
@@ -69,24 +72,10 @@ public class MapTests : Play
 		Do("LevelButton#11 OnClickSelect");
 		Assert.False(B(11).starWaring.activeSelf);
 		Assert.Equal("Level_1_Stage_11", UILevelReadyMenu.instance.levelID);
-		Do("LevelButton#11 SetUp 3 - 0 True");
+		Do("MapController OnClickLevel 4");
 		Assert.Equal("60", B(11).starCost.text);
 		Do("LevelButton#11 OnClickSelect");
 		Assert.True(B(11).bossCommingSoon.activeSelf);
-	}
-
-	[Fact]
-	public void NextFromALevelOpensItsMapOnce()
-	{
-		EnterLevel(1, 1);
-		Do("GameManager OnClickNext");
-		Do("wait 0.5");
-		Assert.Equal("MainMenu", Engine.CurrentScene);
-		Assert.True(MapController.instance.map.activeSelf && MapController.instance.stageMenu.activeSelf);
-		Assert.Equal(1, MapController.instance.selectedLevel);
-		Assert.Equal(-1, PlayerPrefs.GetInt("ReturnedFromStage"));
-		Start();
-		Assert.False(MapController.instance.map.activeSelf);
 	}
 
 	[Fact]

@@ -22,7 +22,8 @@ public abstract class Play
 		Facebook.Unity.FB.LogOut();
 		GameServices.PlayGames.SignOut();
 		Gravitum.Analytics.Events.Clear();
-		Supersonic.Outcome = Supersonic.AdOutcome.Rewarded;
+		Ad(null);
+		Billing.AnswerPaid(false);
 		Random.InitState(1);
 		PlayerPrefs.DeleteAll(); // else Start saves the last test's prefs into the fresh folder
 		Start();
@@ -43,6 +44,9 @@ public abstract class Play
 		Assert.DoesNotContain(said.Split('\n'), l => l.StartsWith("! ") || l.StartsWith("Exception in"));
 		return said;
 	}
+
+	/// <summary>How the next ad video ends, as a player sets it for the host: Rewarded (null), ClosedEarly or Failed.</summary>
+	protected static void Ad(string outcome) => Environment.SetEnvironmentVariable("GAME_AD_OUTCOME", outcome);
 
 	protected static T One<T>() where T : Object => Object.FindObjectsOfType<T>().Single(o => ((Component)(object)o).gameObject.activeInHierarchy);
 

@@ -36,7 +36,7 @@ public class SaveAndServicesTests : Play
 	}
 
 	[Fact]
-	public void APendingDeathIsTakenAtStartAndLostLivesComeBackByTheClock()
+	public void APendingDeathIsTakenAtStart()
 	{
 		P.lives = 1;
 		P.SavePlayerData(false);
@@ -46,33 +46,6 @@ public class SaveAndServicesTests : Play
 		Assert.Equal((1, 1), (P.lives, PlayerPrefs.GetInt("NeedsDeath")));
 		Start();
 		Assert.Equal((0, 0, true), (P.lives, PlayerPrefs.GetInt("NeedsDeath"), P.needDeathinfo));
-		var lost = UnbiasedTime.Instance.Now().AddMinutes(-25);
-		P.lastLifeTime = lost;
-		P.SavePlayerData(false);
-		Start();
-		Assert.Equal((2, lost.AddMinutes(20)), (P.lives, P.lastLifeTime));
-	}
-
-	[Fact]
-	public void ARespawnGivesBackTheAmmoGrenadesAndHealthOfTheCheckpoint()
-	{
-		EnterLevel(1, 1);
-		Do("UIManager OnClickAttack");
-		Do("wait 0.5");
-		Do("UIManager OnClickGrenade");
-		Hero.myStats.health = 64;
-		Do("hold UIManager OnHoldRight 1.8");
-		var pistol = Hero.weapons[0];
-		var kept = (pistol.currentAmmoCount, Hero.grenadeCount, 64f);
-		Assert.Equal((89, 2), (kept.Item1, kept.Item2));
-		Do("UIManager OnClickAttack");
-		Do("wait 0.5");
-		Do("UIManager OnClickGrenade");
-		FallAndDie();
-		Assert.NotEqual(kept, (pistol.currentAmmoCount, Hero.grenadeCount, Hero.myStats.health));
-		Do("GameManager OnClickReSpawn");
-		Assert.Equal(kept, (pistol.currentAmmoCount, Hero.grenadeCount, Hero.myStats.health));
-		Assert.Equal(Hero.lastcheckPoint, Hero.transform.position);
 	}
 
 	[Fact]

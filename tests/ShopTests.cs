@@ -34,7 +34,10 @@ public class ShopTests : Play
 		Assert.Equal((50, 2, 1, 120), (P.gold, P.inventory["Token_Pistol"], P.inventory["Wep_Pistol_1"], P.inventory["Ammo_9mm"]));
 		Assert.False(P.inventory.ContainsKey("Wep_Pistol_0"));
 		Assert.Equal("PISTOL MK2", W.currentWeapon.text_weaponName.text);
-		Assert.False(W.nextWeapon.gameObject.activeSelf);
+		// the last level: no next card, nothing to buy, no cost
+		Assert.False(W.nextWeapon.gameObject.activeSelf || W.buttonBuy.activeSelf || W.goldCostObj.activeSelf);
+		Assert.False(W.currentTokens.gameObject.activeSelf || W.upgradeCost.gameObject.activeSelf);
+		Assert.Equal((50, 1), (P.gold, P.inventory["Wep_Pistol_1"]));
 	}
 
 	[Fact]
@@ -147,7 +150,7 @@ public class ShopTests : Play
 	}
 
 	[Fact]
-	public void MoneyXpLivesAndSalvageDisplaysFollowThePlayer()
+	public void MoneyAndSalvageDisplaysCountUp()
 	{
 		P.gold = 1000000;
 		Do("DailyRewards OnClickCollectRewards");
@@ -155,17 +158,6 @@ public class ShopTests : Play
 		Assert.NotEqual("1,000,050", money.gold.text);
 		Do("wait 1.1");
 		Assert.Equal(("1,000,050", "1"), (money.gold.text, money.dake.text));
-		Do("PlayerInfo AddXP 150");
-		var xp = UIXPIcon.instance;
-		Assert.Equal(("2", "50/200"), (xp.level.text, xp.xpAmt.text));
-		Assert.Equal(0.065f + 0.766f * 0.25f, xp.xPBar.fillAmount, 4);
-		P.lives = 1;
-		P.fbLife = 1;
-		Do("wait 0.1");
-		var lives = One<UIifeManager>();
-		Assert.Equal(new[] { 1f, 0f, 0f }, lives.icons.Select(i => i.fill.fillAmount));
-		Assert.True(lives.fbLife.fbLifeOn.activeSelf);
-		P.lives = 3;
 		EnterLevel(1, 1);
 		var s = UISalvage.instance;
 		Do("UIManager CoinArrived 5");

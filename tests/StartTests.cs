@@ -10,7 +10,7 @@ public class StartTests : Play
 		Assert.Equal("MainMenu", Engine.CurrentScene);
 		Assert.Equal(3, PlayerInfo.instance.lives);
 		Do("MainMenuController OnClickPlay");
-		Assert.True(Named("menu").activeInHierarchy || UILevelReadyMenu.instance.menu.activeSelf);
+		Assert.True(UILevelReadyMenu.instance.menu.activeSelf);
 		Assert.Equal("Level_1_Stage_1", UILevelReadyMenu.instance.levelID);
 		Do("UILevelReadyMenu OnClickPlay");
 		Do("wait 5");
@@ -22,5 +22,9 @@ public class StartTests : Play
 		Do("GameManager OnClickNext");
 		Do("wait 0.5");
 		Assert.Equal("MainMenu", Engine.CurrentScene);
+		var map = MapController.instance;
+		Assert.True(map.map.activeSelf && map.stageMenu.activeSelf && map.selectedLevel == 1 && !map.stageButtons[1].lockIcon.activeSelf);
+		Start();
+		Assert.False(MapController.instance.map.activeSelf);
 	}
 }
