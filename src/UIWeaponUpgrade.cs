@@ -223,11 +223,6 @@ public class UIWeaponUpgrade : MonoBehaviour {
         // Without a next level there is nothing to buy: the buy button and the cost rows hide.
         upgradeCost.gameObject.SetActive(nextWep != null);
         currentTokens.gameObject.SetActive(nextWep != null);
-        if(nextWep == null)
-        {
-            buttonBuy.SetActive(false);
-            goldCostObj.SetActive(false);
-        }
 
         if(nextWep != null)
         {
@@ -295,6 +290,11 @@ public class UIWeaponUpgrade : MonoBehaviour {
                 }
 
             }
+        }
+        else
+        {
+            buttonBuy.SetActive(false);
+            goldCostObj.SetActive(false);
         }
 
 

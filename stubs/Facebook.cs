@@ -99,7 +99,7 @@ namespace Facebook.Unity
 			if (callback != null) callback(result);
 		}
 
-		static string ScoresFile => Path.Combine(Environment.GetEnvironmentVariable("GAME_SAVE_DIR") is { Length: > 0 } d ? d : "save", "facebook_scores.json");
+		static string ScoresFile => Path.Combine(PlayerPrefs.Folder, "facebook_scores.json");
 
 		static Dictionary<string, long> ReadScores() =>
 			File.Exists(ScoresFile) ? JsonSerializer.Deserialize<Dictionary<string, long>>(File.ReadAllText(ScoresFile)) : new Dictionary<string, long>();

@@ -42,7 +42,9 @@ namespace UnityEngine
 		}
 
 		static Data data;
-		static string FilePath => Path.Combine(Environment.GetEnvironmentVariable("GAME_SAVE_DIR") is { Length: > 0 } d ? d : "save", "playerprefs.json");
+		// The save folder: $GAME_SAVE_DIR, else ./save. The Facebook stand-in keeps its file there too.
+		internal static string Folder => Environment.GetEnvironmentVariable("GAME_SAVE_DIR") is { Length: > 0 } d ? d : "save";
+		static string FilePath => Path.Combine(Folder, "playerprefs.json");
 
 		static Data D
 		{

@@ -141,29 +141,30 @@ namespace UnityEngine
 				if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
 				if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
 				var step = v * dt;
-				if (rb.isKinematic || (step.y >= 0 && step.x == 0)) { rb.velocity = v; rb.transform.position += (Vector3)step; continue; }
-				var own = cols.Where(b => b.rb == rb && !b.c.isTrigger).ToList();
-				Vector2 pos = rb.transform.position;
-				Vector2 lo = own.Count > 0 ? new Vector2(own.Min(b => b.lo.x), own.Min(b => b.lo.y)) : pos;
-				Vector2 hi = own.Count > 0 ? new Vector2(own.Max(b => b.hi.x), own.Max(b => b.hi.y)) : pos;
-				if (step.y < 0)
+				if (!rb.isKinematic && (step.y < 0 || step.x != 0))
 				{
-					float top = float.NegativeInfinity;
+					var own = cols.Where(b => b.rb == rb && !b.c.isTrigger).ToList();
+					Vector2 pos = rb.transform.position;
+					Vector2 lo = own.Count > 0 ? new Vector2(own.Min(b => b.lo.x), own.Min(b => b.lo.y)) : pos;
+					Vector2 hi = own.Count > 0 ? new Vector2(own.Max(b => b.hi.x), own.Max(b => b.hi.y)) : pos;
+					if (step.y < 0)
+					{
+						float top = float.NegativeInfinity;
+						foreach (var g in cols)
+							if (!g.c.isTrigger && g.rb != rb && (g.rb is null || g.rb.isKinematic)
+								&& lo.x + step.x < g.hi.x && hi.x + step.x > g.lo.x && lo.y >= g.hi.y - 0.05f && lo.y + step.y < g.hi.y)
+								top = Math.Max(top, g.hi.y);
+						if (!float.IsNegativeInfinity(top)) { step.y = top - lo.y; v.y = 0; }
+					}
+					// a solid box without a body (a wall, a door) stops a body moving into its side
 					foreach (var g in cols)
-						if (!g.c.isTrigger && g.rb != rb && (g.rb is null || g.rb.isKinematic)
-							&& lo.x + step.x < g.hi.x && hi.x + step.x > g.lo.x && lo.y >= g.hi.y - 0.05f && lo.y + step.y < g.hi.y)
-							top = Math.Max(top, g.hi.y);
-					if (!float.IsNegativeInfinity(top)) { step.y = top - lo.y; v.y = 0; }
-				}
-				// a solid box without a body (a wall, a door) stops a body moving into its side
-				if (step.x != 0)
-					foreach (var g in cols)
-						if (!g.c.isTrigger && g.rb is null && lo.y + step.y < g.hi.y - 0.05f && hi.y + step.y > g.lo.y + 0.05f
+						if (step.x != 0 && !g.c.isTrigger && g.rb is null && lo.y + step.y < g.hi.y - 0.05f && hi.y + step.y > g.lo.y + 0.05f
 							&& (step.x > 0 ? hi.x <= g.lo.x + 0.05f && hi.x + step.x > g.lo.x : lo.x >= g.hi.x - 0.05f && lo.x + step.x < g.hi.x))
 						{
 							step.x = step.x > 0 ? g.lo.x - hi.x : g.hi.x - lo.x;
 							v.x = 0;
 						}
+				}
 				rb.velocity = v;
 				rb.transform.position += (Vector3)step;
 			}
