@@ -88,11 +88,13 @@ public class AudioChannelManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Frees the channel slot once the source stops playing. A null item or source is never
-	/// registered for removal, so its slot stays taken.
+	/// Frees the channel slot once the source stops playing; the caller starts the source after
+	/// the grant, so the first look is a step later. A null item or source is never registered
+	/// for removal, so its slot stays taken.
 	/// </summary>
 	IEnumerator WatchSource(AudioChannelItem item){
 		if (item != null && item.source != null) {
+			yield return new WaitForFixedUpdate ();
 			while (item.source.isPlaying) {
 				yield return new WaitForFixedUpdate ();
 			}

@@ -104,9 +104,7 @@ public class EnemySpawner : MonoBehaviour
 			{
 				if (_choice <= zombieChances [i])
 				{
-					// The zombie is picked again uniformly, so the weighted roll only decides
-					// whether a spawn happens.
-					int zombleChoice = Random.Range (0, zombies.Count);
+					int zombleChoice = i;
 
 					if (zombies [zombleChoice].myStats.characterType == Stats.CharacterType.ground)
 					{

@@ -21,19 +21,19 @@ public class GrenadeAmmoIcons : MonoBehaviour {
 		currentCount.text = PlayerInfo.instance.grenades.ToString() + "/" + PlayerInfo.instance.myBag.grenadeCount.ToString();
 		cost.text = gCost.ToString();
 		
-		// The max object is hidden when full and shown otherwise.
+		// The max object is shown when full and hidden otherwise.
 		if(PlayerInfo.instance.grenades >= PlayerInfo.instance.myBag.grenadeCount){
-			max.SetActive(false);
+			max.SetActive(true);
 		}
 		else{
-			max.SetActive(true);
+			max.SetActive(false);
 		}
 	}
 	
 	
 	public void OnClickBuy(){
-		// Grenade bought only if gold payment succeeds; no capacity check here.
-		if(PlayerInfo.instance.MakePurchaseGold(gCost)){
+		// Grenade bought only below the bag's capacity and if gold payment succeeds.
+		if(PlayerInfo.instance.grenades < PlayerInfo.instance.myBag.grenadeCount && PlayerInfo.instance.MakePurchaseGold(gCost)){
 			PlayerInfo.instance.grenades++;
 			SetUp();
 		}

@@ -13,10 +13,12 @@ public class TriggerSwampBossZone : TriggerBase {
 	}
 	
 	/// <summary>
-	/// Any collider leaving clears the flag, with no tag check.
+	/// The player leaving clears the flag.
 	/// </summary>
 	protected virtual void OnTriggerExit2D(Collider2D other){
-		myItem.player = false;
-		triggered = false;
+		if(other.tag == "Player"){
+			myItem.player = false;
+			triggered = false;
+		}
 	}
 }

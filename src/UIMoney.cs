@@ -40,6 +40,13 @@ public class UIMoney : MonoBehaviour
 
         UpdateCurrency();
     }
+
+    // A hidden counter's spins stop with it, so the next UpdateCurrency starts them again.
+    public void OnDisable()
+    {
+        spinningGold = false;
+        spinningDake = false;
+    }
     
 
     /// <summary>

@@ -24,6 +24,13 @@ public class UISalvage : MonoBehaviour {
         instance = this;
     }
 
+    // A hidden counter's spins stop with it, so the next add starts them again.
+    public void OnDisable()
+    {
+        coinsSpinning = false;
+        tokensSpinning = false;
+    }
+
     public void AddCoins(int amt)
     {
         coinsCollected += amt;

@@ -19,18 +19,9 @@ public class UnitSoundManager : MonoBehaviour {
 	public void PlayUnitSound(UnitSoundType type)
 	{
 		AudioClip clip = type == UnitSoundType.foot ? footClip : weaponClip;
-		AudioChannelManager channels = AudioChannelManager.instacne;
-		bool foot = type == UnitSoundType.foot;
-		if (foot && !channels.CanPlay(clip.name, limit, source, true))
+		if (AudioChannelManager.instacne.CanPlay(clip.name, limit, source, type == UnitSoundType.foot))
 		{
-			return;
-		}
-		source.PlayOneShot(clip, PlayerPrefs.GetFloat("SFX", 1f));
-		// the channel counts a source only while it plays, so a shot asks once it has started;
-		// past the limit it is stopped
-		if (!foot && !channels.CanPlay(clip.name, limit, source, false))
-		{
-			source.Stop();
+			source.PlayOneShot(clip, PlayerPrefs.GetFloat("SFX", 1f));
 		}
 	}
 }

@@ -18,7 +18,7 @@ public class DeathAndEndTests : Play
 	public void DeathWithLivesLeftRespawnsAtTheCheckpoint()
 	{
 		EnterLevel(1, 1);
-		Do("hold UIManager OnHoldRight 2");
+		Do("hold UIManager OnHoldRight 1.5");
 		Assert.True(P.lastcheckPoint.x > 7f);
 		int ammo = P.weapons[0].currentAmmoCount;
 		float health = P.myStats.health;

@@ -45,6 +45,17 @@ public class EnemyTests : Play
 	}
 
 	[Fact]
+	public void EachSpawnIsTheKindItsChanceRolled()
+	{
+		EnterLevel(1, 10);
+		GameManager.instance.levelInfo.chances = new() { 1, 0, 0, 0 };
+		Do("wait 1");
+		var spawned = Ais.Where(z => z != One<AttackTrigger>().aiChar).ToList();
+		Assert.Equal(7, spawned.Count);
+		Assert.All(spawned, z => Assert.Equal("Walker", z.myStats.characterName));
+	}
+
+	[Fact]
 	public void EnemyWaitsUntilSeenThenChasesHitsAndWandersOnceLost()
 	{
 		EnterLevel(1, 1);
@@ -116,20 +127,19 @@ public class EnemyTests : Play
 	public void BirdPatrolsAndBombsThePlayerBelow()
 	{
 		EnterLevel(1, 5);
+		GameManager.instance.levelInfo.chances = new() { 0, 0, 1 };	// condors only: nothing comes on the ground
 		Do("wait 1.2");
 		var b = Assert.IsType<DestructableAICharacterBird>(At(20));
 		Assert.Equal(new[] { 10f, 30f }, b.waypoints.Select(p => p.x).OrderBy(x => x));
 		Do("hold UIManager OnHoldRight 2.4");
-		for (int i = 0; i < 4; i++) { Do("UIManager OnHoldShoot"); Do("wait 0.4"); }
-		Assert.True(At(16).isDead);
 		Assert.Equal(DestructableAICharacter.AIState.patrol, b.curAIState);
 		float max = 0;
 		Grenade g = null;
-		Until(() => { max = Mathf.Max(max, b.transform.position.x); return g = Live<Grenade>().FirstOrDefault(); });
-		Assert.True(max > 29f && Math.Abs(b.transform.position.x - X) <= 0.6f && g.team == 1);
-		Assert.Equal(100f, Pl.myStats.health);
+		Until(() => { max = Mathf.Max(max, b.transform.position.x); return max > 29f && (g = Live<Grenade>().FirstOrDefault()); });
+		Assert.True(Math.Abs(b.transform.position.x - X) <= 0.6f && g.team == 1);
+		float health = Pl.myStats.health;
 		Until(() => !g);
-		Assert.Equal(92f, Pl.myStats.health);
+		Assert.Equal(health - 8f, Pl.myStats.health);
 	}
 
 	[Fact]

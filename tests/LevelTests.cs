@@ -149,6 +149,11 @@ public class LevelTests : Play
 		Assert.True(boss.boss.activeSelf && boss.objToStart[0].activeSelf && UIBossHealth.instance.healthBar.gameObject.activeSelf);
 		var swamp = One<SwampBossTriggerItem>();
 		Assert.True(swamp.player);
+		var passer = Object.Instantiate(Engine.Prefab("Zombie_Common"), new Vector3(X, 0.5f, 0f), Quaternion.identity);
+		Do("wait 0.1");
+		passer.transform.position = new Vector3(X - 6f, 0.5f, 0f);	// an enemy leaves the zone, the player stays
+		Do("wait 0.1");
+		Assert.True(swamp.player);
 		Do("hold UIManager OnHoldRight 0.5");
 		Assert.False(swamp.player || Ui.gameOver);
 	}

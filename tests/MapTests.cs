@@ -127,13 +127,15 @@ public class MapTests : Play
 	{
 		var shop = One<GrenadeAmmoIcons>();
 		Assert.Equal(("3/3", "10"), (shop.currentCount.text, shop.cost.text));
-		Assert.False(shop.max.activeSelf);
-		P.grenades = 1;
+		Assert.True(shop.max.activeSelf);
 		P.gold = 15;
+		Do("GrenadeAmmoIcons OnClickBuy");
+		Assert.Equal((3, 15), (P.grenades, P.gold));
+		P.grenades = 1;
 		Do("GrenadeAmmoIcons OnClickBuy");
 		Assert.Equal((2, 5), (P.grenades, P.gold));
 		Assert.Equal("2/3", shop.currentCount.text);
-		Assert.True(shop.max.activeSelf);
+		Assert.False(shop.max.activeSelf);
 		Do("GrenadeAmmoIcons OnClickBuy");
 		Assert.Equal((2, 5), (P.grenades, P.gold));
 	}

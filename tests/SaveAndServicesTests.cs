@@ -126,6 +126,11 @@ public class SaveAndServicesTests : Play
 		Do("wait 1.1");
 		Assert.True(channels.CanPlay("boom", 2, Playing(), false));
 		Assert.True(channels.CanPlay("step", 5, Playing(), true));
+		var late = new GameObject("late").AddComponent<AudioSource>();	// granted first, then started
+		Assert.True(channels.CanPlay("late", 1, late, false));
+		late.PlayOneShot(clip, 1f);
+		Do("wait 0.1");
+		Assert.False(channels.CanPlay("late", 1, Playing(), false));
 		var zombies = Enumerable.Range(0, 4).Select(i => Object.Instantiate(Engine.Prefab("Zombie_Common")).GetComponent<UnitSoundManager>()).ToList();
 		zombies.ForEach(z => z.PlayUnitSound(UnitSoundManager.UnitSoundType.weapon));
 		Assert.Equal(3, zombies.Count(z => z.source.isPlaying));

@@ -156,14 +156,21 @@ public class ShopTests : Play
 		Do("DailyRewards OnClickCollectRewards");
 		var money = UIMoney.instance;
 		Assert.NotEqual("1,000,050", money.gold.text);
+		money.gameObject.SetActive(false);	// hidden mid-count, shown again, then the money changes
+		money.gameObject.SetActive(true);
+		P.AddGold(50);
+		P.AddDake(1, true);
 		Do("wait 1.1");
-		Assert.Equal(("1,000,050", "1"), (money.gold.text, money.dake.text));
+		Assert.Equal(("1,000,100", "2"), (money.gold.text, money.dake.text));
 		EnterLevel(1, 1);
 		var s = UISalvage.instance;
 		Do("UIManager CoinArrived 5");
-		Do("UIManager TokenArrived 2");
+		Do("UIManager TokenArrived 1");
 		Assert.InRange(int.Parse(s.coinText.text), 1, 4);
+		s.gameObject.SetActive(false);	// hidden mid-count too
+		s.gameObject.SetActive(true);
 		Do("UIManager CoinArrived 2");
+		Do("UIManager TokenArrived 1");
 		Do("wait 1");
 		Assert.Equal(("7", "2"), (s.coinText.text, s.tokenText.text));
 	}
