@@ -167,6 +167,7 @@ public class AdRewards: MonoBehaviour {
 			timer -= Time.deltaTime;
 			yield return new WaitForEndOfFrame ();
 		}
+		wakeIt.Dispose ();
 		Debug.Log ("wake over");
 		yield return new WaitForSeconds (1.0f);
 
@@ -254,6 +255,7 @@ public class AdRewards: MonoBehaviour {
 			g.transform.SetParent (listTransform);
 			g.transform.localScale = new Vector3 (1, 1, 1);
 			g.GetComponent<AdRewardsItem>().SetUp (items [winners[i]]);
+			listItems.Add (g);
 
 		}
 	}

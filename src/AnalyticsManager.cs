@@ -162,8 +162,7 @@ public class AnalyticsManager: MonoBehaviour {
 	}
 
 	public void CompletedAchivement(string id){
-		// Reuses the "daysPlayed" id, so these events are also never sent to Gravitum.
-		toSend.Add(new AnalyticsToSend("daysPlayed", new Dictionary<string, object> {
+		toSend.Add(new AnalyticsToSend("achievementComplete", new Dictionary<string, object> {
 			{"playerId", GPGManager.instance.gId},
 			{"playerLevel", PlayerInfo.instance.level.ToString()},
 			{"playerDaysPlayed", numberOfDaysPlayed.ToString()},
@@ -223,7 +222,7 @@ public class AnalyticsManager: MonoBehaviour {
 	}
 
 	public void SendAttemptIAP(string id){
-		toSend.Add(new AnalyticsToSend("iap", new Dictionary<string, object> {
+		toSend.Add(new AnalyticsToSend("attemptIap", new Dictionary<string, object> {
 			{"playerId", GPGManager.instance.gId},
 			{"playerLevel", PlayerInfo.instance.level.ToString()},
 			{"playerDaysPlayed", numberOfDaysPlayed.ToString()},

@@ -56,7 +56,8 @@ public class DailyRewards : MonoBehaviour
 		else if (PlayerInfo.instance.rewardTime.Date != UnbiasedTime.Instance.Now ().Date)
 		{
 			PlayerInfo.instance.currentRewardDay = 0;
-			PlayerInfo.instance.rewardTime = UnbiasedTime.Instance.Now ();
+			// Yesterday, so the day-one reward still shows if the game closes before it is collected.
+			PlayerInfo.instance.rewardTime = UnbiasedTime.Instance.Now ().AddDays (-1d);
 
 			SetUp ();
 		}

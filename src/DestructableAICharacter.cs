@@ -137,7 +137,7 @@ public class DestructableAICharacter : DestructableCharacter {
             return;
         }
 
-        base.TakeDamage(amount, ignorehealthpacks);
+        base.TakeDamage(amount, criticalHit, ignorehealthpacks);
 
         if(myHealthbar)
         {
@@ -397,8 +397,8 @@ public class DestructableAICharacter : DestructableCharacter {
     {
         if (curAIState != newState)
         {
-            EnterAIState(newState);
             curAIState = newState;
+            EnterAIState(newState);
         }
     }
     public virtual void EnterAIState(AIState newState)
@@ -566,7 +566,7 @@ public class DestructableAICharacter : DestructableCharacter {
 
                 if (rdelay <= 0)
                 {
-                    rtimer = Random.Range(2, 3);
+                    rtimer = Random.Range(2f, 3f);
                     rdirection = Random.Range(0, 2);
                 }
             }

@@ -301,6 +301,7 @@ public class GameManager : MonoBehaviour
 			timer -= Time.deltaTime;
 			yield return new WaitForEndOfFrame ();
 		}
+		wakeIt.Dispose ();
 		Debug.Log ("wake over");
 		yield return new WaitForSeconds (1f);
 		adLoading.SetActive (false);

@@ -331,6 +331,7 @@ namespace UnityEngine
 		readonly double made = Time.unscaled;
 		public WWW(string url) { }
 		public bool isDone => Time.unscaled - made >= 0.1 - 1e-6;
+		public void Dispose() { }
 	}
 }
 
