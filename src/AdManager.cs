@@ -45,10 +45,10 @@ public class AdManager : MonoBehaviour {
 		rewarded = true;
 		SendWatched();
 		if(forLife){
-			GameManager.instance.AddSuccess();
+			GameManager.instance.ADSuccess();
 		}
 		else{
-			AdRewards.instance.AddSuccess();
+			AdRewards.instance.ADSuccess();
 		}
 	}
 

@@ -180,7 +180,7 @@ public class AdRewards: MonoBehaviour {
 	}
 	
 
-	public void AddSuccess(){
+	public void ADSuccess(){
 		GameManager.instance.numberOfAmmoAds += 1;
 		adLoading.SetActive (false);
 		StartCoroutine (DoDrop());
@@ -196,8 +196,7 @@ public class AdRewards: MonoBehaviour {
 	}
 
 	IEnumerator DoDrop(){
-		GameObject g = Instantiate (rewardDrop) as GameObject;
-		Vector3 startPos =  UIManager.instance.playerController.transform.position;
+		GameObject g = Instantiate (rewardDrop);
 		// The drop is set up one frame after it is spawned, using the player's position at that
 		// point plus 10 units up.
 		yield return new WaitForEndOfFrame ();
@@ -251,7 +250,7 @@ public class AdRewards: MonoBehaviour {
 		listItems.Clear ();
 
 		for (int i = 0; i < winners.Count; i++) {
-			GameObject g = Instantiate (adRequestItem) as GameObject;
+			GameObject g = Instantiate (adRequestItem);
 			g.transform.SetParent (listTransform);
 			g.transform.localScale = new Vector3 (1, 1, 1);
 			g.GetComponent<AdRewardsItem>().SetUp (items [winners[i]]);

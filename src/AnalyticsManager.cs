@@ -62,7 +62,7 @@ public class AnalyticsManager: MonoBehaviour {
 		StartCoroutine (SendAnalyticsResults());
 	}
 
-	public void StartGrvitum(){
+	public void StartGravitum(){
 		Gravitum.Analytics.SetUserName (PlayerInfo.instance.playerName);
 		Gravitum.Analytics.SetUserId (SystemInfo.deviceUniqueIdentifier);
 		if (Facebook.Unity.FB.IsLoggedIn) {

@@ -74,21 +74,21 @@ public class DailyRewards : MonoBehaviour
 
 		for (int i = 0; i < rewards.Count; i++)
 		{
-			GameObject go = Instantiate (rewardItem) as GameObject;
+			GameObject go = Instantiate (rewardItem);
 			go.transform.SetParent (rewardItemPosition);
 
 			// State 1 marks today's item, 2 marks later days and 0 marks days already collected.
 			if (i == PlayerInfo.instance.currentRewardDay)
 			{
-				go.GetComponent<UIRewardItem> ().SetUo (rewards [i], i + 1, 1);
+				go.GetComponent<UIRewardItem> ().SetUp (rewards [i], i + 1, 1);
 			}
 			else if (i >= PlayerInfo.instance.currentRewardDay)
 			{
-				go.GetComponent<UIRewardItem> ().SetUo (rewards [i], i + 1, 2);
+				go.GetComponent<UIRewardItem> ().SetUp (rewards [i], i + 1, 2);
 			}
 			else
 			{
-				go.GetComponent<UIRewardItem> ().SetUo (rewards [i], i + 1, 0);
+				go.GetComponent<UIRewardItem> ().SetUp (rewards [i], i + 1, 0);
 			}
 		}
 

@@ -52,8 +52,8 @@ public class DestructableAICharacter : DestructableCharacter {
 
         WeaponInfo tempWep = Resources.Load("Weapons/" + weapons[currentWeapon].id) as WeaponInfo;
 
-        Weapon tempStats = tempWep.myPrefab.GetComponent<Weapon>();
-        tempStats.myStats.SetWeaponStats(tempWep.myStats);
+        Weapon prefabWeapon = tempWep.myPrefab.GetComponent<Weapon>();
+        prefabWeapon.myStats.SetWeaponStats(tempWep.myStats);
 
         myStats.attackRange = weapons[0].myStats.range;
 

@@ -104,9 +104,7 @@ public class EnemySpawner : MonoBehaviour
 			{
 				if (_choice <= zombieChances [i])
 				{
-					int zombleChoice = i;
-
-					if (zombies [zombleChoice].myStats.characterType == Stats.CharacterType.ground)
+					if (zombies [i].myStats.characterType == Stats.CharacterType.ground)
 					{
 						// Each point is removed after use; when a type runs out of points the
 						// spawn is dropped without retry.
@@ -114,24 +112,24 @@ public class EnemySpawner : MonoBehaviour
 						{
 							int spawnChoice = Random.Range (0, spawnIds.Count);
 
-							GameObject go = Instantiate (zombies [zombleChoice].myPrefab, spawnPoints [spawnIds [spawnChoice]].position + new Vector3 (0, 0.25f, 0), Quaternion.identity) as GameObject;
+							GameObject go = Instantiate (zombies [i].myPrefab, spawnPoints [spawnIds [spawnChoice]].position + new Vector3 (0, 0.25f, 0), Quaternion.identity) as GameObject;
 
 							DestructableAICharacter zomb = go.GetComponent<DestructableAICharacter> ();
-							zomb.myStats.SetStats (zombies [zombleChoice].myStats);
+							zomb.myStats.SetStats (zombies [i].myStats);
 							// Only ground spawns set counted.
 							zomb.counted = true;
 							spawnIds.RemoveAt (spawnChoice);
 						}
 					}
-					else if (zombies [zombleChoice].myStats.characterType == Stats.CharacterType.water)
+					else if (zombies [i].myStats.characterType == Stats.CharacterType.water)
 					{
 						if (WaterIds.Count > 0)
 						{
 							int spawnChoice = Random.Range (0, WaterIds.Count);
 
-							GameObject go = Instantiate (zombies [zombleChoice].myPrefab, waterPoint [WaterIds [spawnChoice]].position + new Vector3 (0, 0.25f, 0), Quaternion.identity) as GameObject;
+							GameObject go = Instantiate (zombies [i].myPrefab, waterPoint [WaterIds [spawnChoice]].position + new Vector3 (0, 0.25f, 0), Quaternion.identity) as GameObject;
 							DestructableAICharacter zomb = go.GetComponent<DestructableAICharacter> ();
-							zomb.myStats.SetStats (zombies [zombleChoice].myStats);
+							zomb.myStats.SetStats (zombies [i].myStats);
 							WaterIds.RemoveAt (spawnChoice);
 						}
 					}
@@ -141,10 +139,10 @@ public class EnemySpawner : MonoBehaviour
 						{
 							int spawnChoice = Random.Range (0, airIds.Count);
 
-							GameObject go = Instantiate (zombies [zombleChoice].myPrefab, airPoint [airIds [spawnChoice]].position + new Vector3 (0, 0.25f, 0), Quaternion.identity) as GameObject;
+							GameObject go = Instantiate (zombies [i].myPrefab, airPoint [airIds [spawnChoice]].position + new Vector3 (0, 0.25f, 0), Quaternion.identity) as GameObject;
 
 							DestructableAICharacter zomb = go.GetComponent<DestructableAICharacter> ();
-							zomb.myStats.SetStats (zombies [zombleChoice].myStats);
+							zomb.myStats.SetStats (zombies [i].myStats);
 							airIds.RemoveAt (spawnChoice);
 						}
 					}

@@ -308,7 +308,7 @@ public class GameManager : MonoBehaviour
 		AdManager.instance.ShowRewardedAdLife ();
 	}
 
-	public void AddSuccess ()
+	public void ADSuccess ()
 	{
 		adRequestDeathMenu.SetActive (false);
 		adFailed.SetActive (false);

@@ -30,7 +30,6 @@ public class MainMenuController : MonoBehaviour {
 	//do i have a go back?
 		if(PlayerPrefs.GetInt("ReturnedFromStage",-1) != -1){
 			OnClickMap();
-			int n = PlayerPrefs.GetInt("ReturnedFromStage");
 			MapController.instance.OnClickLevel(PlayerPrefs.GetInt("ReturnedFromStage"));
 			PlayerPrefs.SetInt("ReturnedFromStage",-1);
 		}

@@ -60,7 +60,7 @@ public class PlayerInfo : MonoBehaviour {
 			PlayerDied();
 		}
 
-		AnalyticsManager.instance.StartGrvitum();
+		AnalyticsManager.instance.StartGravitum();
 		AnalyticsManager.instance.StartedTheGame();
 		AnalyticsManager.instance.SendDailyActivity(FromText(PlayerPrefs.GetString("FirstPlayed")));
 	}
@@ -287,7 +287,7 @@ public class PlayerInfo : MonoBehaviour {
 	}
 
 	public float GetXPPercent(){
-		return (float)xp / (float)GetXPNeeded();
+		return (float)xp / GetXPNeeded();
 	}
 
 	public string GetXPNumber(){

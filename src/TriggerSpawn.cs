@@ -14,8 +14,8 @@ public class TriggerSpawn : TriggerBase {//used to spawn enemies when players re
 	{
 		if(!overide){
 			characterInfos.Clear();
-			foreach(string items in GameManager.instance.levelInfo.zombieIds){
-				characterInfos.Add(Resources.Load("Zombies/" + items) as CharacterInfo);
+			foreach(string zombieId in GameManager.instance.levelInfo.zombieIds){
+				characterInfos.Add(Resources.Load("Zombies/" + zombieId) as CharacterInfo);
 			}
 		}
 		

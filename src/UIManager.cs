@@ -352,17 +352,17 @@ public class UIManager : MonoBehaviour
         playerController.AddCoin(coin);
 	}
 
-    public void TokenArrived(GameObject coin)
+    public void TokenArrived(GameObject token)
     {
         tokenIcon.PunchScale(new Vector3(1.2f, 1.2f, 1.2f), 1, 0f);
-        UISalvage.instance.AddTokens(coin.GetComponent<UIMovementItem>().count);
-        ObjectPool.instance.ReturnAnObject(coin);
+        UISalvage.instance.AddTokens(token.GetComponent<UIMovementItem>().count);
+        ObjectPool.instance.ReturnAnObject(token);
     }
 
-	public void TokenArrived(int coin)
+	public void TokenArrived(int amt)
 	{
 		tokenIcon.PunchScale(new Vector3(1.2f, 1.2f, 1.2f), 1, 0f);
-		UISalvage.instance.AddTokens(coin);
+		UISalvage.instance.AddTokens(amt);
 	}
 
     public void AmmoArrived(GameObject ammo)
@@ -378,11 +378,11 @@ public class UIManager : MonoBehaviour
 		playerController.AddAmmo(id, ammo);
 	}
 
-    public void GrenadeArrived(GameObject ammo)
+    public void GrenadeArrived(GameObject grenade)
     {
         grenadeIcon.PunchScale(new Vector3(1.2f, 1.2f, 1.2f), 1, 0f);
-        playerController.AddGrenade(ammo.GetComponent<UIMovementItem>().count);
-        ObjectPool.instance.ReturnAnObject(ammo);
+        playerController.AddGrenade(grenade.GetComponent<UIMovementItem>().count);
+        ObjectPool.instance.ReturnAnObject(grenade);
     }
 
 	public void GrenadeArrived(int ammo)
@@ -391,12 +391,12 @@ public class UIManager : MonoBehaviour
 		playerController.AddGrenade(ammo);
 	}
 
-    public void HealthArrived(GameObject ammo)
+    public void HealthArrived(GameObject healthPack)
     {
         // Health pickups punch the grenade icon, since no separate health icon is referenced here.
         grenadeIcon.PunchScale(new Vector3(1.2f, 1.2f, 1.2f), 1, 0f);
-        playerController.AddHealthPack(ammo.GetComponent<UIMovementItem>().count);
-        ObjectPool.instance.ReturnAnObject(ammo);
+        playerController.AddHealthPack(healthPack.GetComponent<UIMovementItem>().count);
+        ObjectPool.instance.ReturnAnObject(healthPack);
     }
 
     public void XPArrived(GameObject xp)

@@ -22,7 +22,7 @@ public class UIRewardItem : MonoBehaviour {
     /// state 0 shows the reward as collected, 1 shows it uncollected, and any other value hides it
     /// behind unKnown. rewards must hold at least three entries, read as gold, ammo, dake.
     /// </summary>
-    public void SetUo(Reward reward, int day, int state)
+    public void SetUp(Reward reward, int day, int state)
     {
         transform.localScale = new Vector3(1, 1, 1);
         goldAmount.text = reward.rewards[0].amount.ToString();

@@ -36,7 +36,7 @@ public class UIWeaponInfo : MonoBehaviour {
         text_CritAmount.text = "X" + myWeapon.myStats.critAmount.ToString();
         // Shots per second come from the interval, rounded to one decimal. An interval of 0.15
         // shows 6.7/sec.
-        text_FireRate.text = System.Math.Round((double)(1 / myWeapon.myStats.fireInterval),1).ToString() + "/sec";
+        text_FireRate.text = System.Math.Round(1 / myWeapon.myStats.fireInterval,1).ToString() + "/sec";
 
         text_penetration.text = myWeapon.myStats.passTrhough.ToString();
         text_area.text = myWeapon.myStats.explosiveRange.ToString() + "m";
