@@ -320,8 +320,8 @@ public class DestructablePlayerCharacter : DestructableCharacter {
 		ui.SetGrenadeTotal(PlayerInfo.instance.myBag.grenadeCount);
 		ui.SetCoinAmount(UISalvage.instance.coinsCollected);
 		Weapon cur = weapons[currentWeapon];
-		bool other = weapons.Exists(x => x != cur && x.type == Weapon.WeaponType.ranged && x.currentAmmoCount > 0);
-		ui.SetAmmoCount(cur.currentAmmoCount, other);
+		bool hasOther = weapons.Exists(x => x != cur && x.type == Weapon.WeaponType.ranged && x.currentAmmoCount > 0);
+		ui.SetAmmoCount(cur.currentAmmoCount, hasOther);
 		ui.SetAmmoTotal(MaxAmmo(cur));
 		ui.SetWeaponIcon(cur.myStats.weaponIcon, (cur.myStats.weaponLevel + 1).ToString());
 	}

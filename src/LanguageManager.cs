@@ -9,16 +9,16 @@ public class LanguageManager : MonoBehaviour {
 
 	public string language = "English";
 
-	LanguageInfo texts;
+	LanguageInfo languageInfo;
 
 	void Awake(){
 		instance = this;
 		DontDestroyOnLoad(gameObject);
 
-		texts = Resources.Load("Language/" + language) as LanguageInfo;
+		languageInfo = Resources.Load("Language/" + language) as LanguageInfo;
 	}
 
 	public string GetText(string key){
-		return texts.texts[texts.keys.IndexOf(key)];
+		return languageInfo.texts[languageInfo.keys.IndexOf(key)];
 	}
 }

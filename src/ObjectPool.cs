@@ -39,7 +39,7 @@ public class ObjectPool : MonoBehaviour {
 		{
 			for (int i = 0; i < count; i++)
 			{
-				GameObject go = Instantiate(prefab) as GameObject;
+				GameObject go = Instantiate(prefab);
 				go.SetActive(false);
 				pool.Add(go);
 			}

@@ -45,7 +45,7 @@ public class UIEndGameSalvage : MonoBehaviour {
 			if(counts[i] == 0)
 				continue;
 			PlayerInfo.instance.AddInventoryItem(tokenIds[i], counts[i], true);
-			GameObject go = Instantiate(salvageItem) as GameObject;
+			GameObject go = Instantiate(salvageItem);
 			go.transform.SetParent(itemList);
 			go.GetComponent<UISalvageItem>().SetUp(Resources.Load("Tokens/" + tokenIds[i]) as TokenInfo, counts[i]);
 		}

@@ -38,7 +38,7 @@ public class UILevelReadyMenu : MonoBehaviour {
 		ammoItems.Clear();
 		foreach(KeyValuePair<string, int> inv in PlayerInfo.instance.inventory){
 			if(inv.Key.Contains("Wep_") && !inv.Key.Contains("Knife")){
-				GameObject go = Instantiate(ammoItem) as GameObject;
+				GameObject go = Instantiate(ammoItem);
 				go.transform.SetParent(ammoList);
 				UIResupplyItem item = go.GetComponent<UIResupplyItem>();
 				item.supplyType = UIResupplyItem.SupplyType.ammo;
