@@ -111,7 +111,7 @@ public static class Prefabs
 	{
 		var go = Engine.NewPrefab(name);
 		var popup = go.AddComponent<TextPopup>();
-		popup.myTransform = (RectTransform)go.AddComponent(typeof(RectTransform));
+		popup.myTransform = go.AddComponent<RectTransform>();
 		popup.lifeTime = 1f;
 		popup.scaleCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
 		popup.moveCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);

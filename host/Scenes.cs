@@ -87,7 +87,7 @@ public static class Scenes
 		Add<UIMoney>();
 		Add<UIXPIcon>();
 		var lives = Add<UIifeManager>();
-		lives.icons = Many<UILifeIcon>(lives.gameObject, 3);
+		lives.icons = Many<UILifeIcon>(lives.gameObject, PlayerInfo.MaxLives);
 		lives.fbLife = Add<UIFacebookLife>(lives.gameObject);
 
 		var upgrade = Add<UIWeaponUpgrade>();
@@ -132,7 +132,7 @@ public static class Scenes
 	static void LifeRegen()
 	{
 		var regen = Add<UILifeRegen>();
-		regen.icons = Many<UILifeIcon>(regen.gameObject, 3);
+		regen.icons = Many<UILifeIcon>(regen.gameObject, PlayerInfo.MaxLives);
 	}
 
 	/// <summary>The end screen: goals met and the tokens salvaged, as weapon tokens.</summary>
@@ -181,9 +181,9 @@ public static class Scenes
 		var combat = Add<UICombatText>();
 		combat.damagePopup = Engine.Prefab("TextPopup");
 		combat.critPopup = Engine.Prefab("TextPopup_Crit");
-		var boss = Add<UIBossHealth>();
-		boss.healthBar = Add<Slider>("healthBar", boss.gameObject);
-		boss.healthBar.gameObject.SetActive(false);
+		var bossHealth = Add<UIBossHealth>();
+		bossHealth.healthBar = Add<Slider>("healthBar", bossHealth.gameObject);
+		bossHealth.healthBar.gameObject.SetActive(false);
 		Add<GoalManager>();
 		Add<XPManager>().xpOrb = Engine.Prefab("PickUp_XP");
 		Add<TokenManager>().tokenPickUp = Engine.Prefab("PickUp_Token");
@@ -198,7 +198,7 @@ public static class Scenes
 		ReadyMenu();
 		Add<TutorialSwithWeapon>();
 		var ads = Add<AdRewards>();
-		ads.items = new[] { "xp", "gold", "dake", "ammo" }.Select(i => new RewardItem { item = i, itemName = i.ToUpper(), itemIcon = Art(i) }).ToList();
+		ads.items = new[] { "xp", "gold", "dake", "ammo" }.Select(id => new RewardItem { item = id, itemName = id.ToUpper(), itemIcon = Art(id) }).ToList();
 		ads.rewardDrop = Engine.Prefab("AdDropItem");
 		ads.adRequestItem = Engine.Prefab("AdRewardsItem");
 		ads.groundLayer = GroundMask;

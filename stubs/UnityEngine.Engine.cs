@@ -83,7 +83,7 @@ namespace UnityEngine
 			Time.Reset();
 			QuitRequested = false;
 			CurrentScene = "";
-			loading = inFrame = inFixed = loadingNow = false;
+			buildingScene = inFrame = inFixed = inLoadScene = false;
 			PlayerPrefs.Reload();
 			Resources.cache.Clear();
 			GUI.lastLabel = null;
@@ -96,7 +96,7 @@ namespace UnityEngine
 		internal static bool inFixed;
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
-		static bool inFrame, loadingNow, loading;
+		static bool inFrame, inLoadScene, buildingScene;
 		static string pendingScene;
 		static Touch? nextTouch;
 
@@ -171,19 +171,19 @@ namespace UnityEngine
 		// Awake when first active, OnEnable/OnDisable as active-and-enabled changes, coroutines stop when inactive.
 		internal static void Refresh(GameObject go)
 		{
-			if (loading) return;
+			if (buildingScene) return;
 			foreach (var c in go.components.ToArray()) RefreshComponent(c);
 			foreach (var k in go.transform.kids.ToArray()) Refresh(k.gameObject);
 		}
 
 		internal static void RefreshComponent(Component c)
 		{
-			if (loading || c.destroyed || !(c is MonoBehaviour mb) || c.go.IsAsset) return;
+			if (buildingScene || c.destroyed || !(c is MonoBehaviour mb) || c.go.IsAsset) return;
 			var go = c.go;
 			if (go.activeInHierarchy && !mb.awoken) { mb.awoken = true; Send(mb, Awake); }
-			bool on = go.activeInHierarchy && mb.on && !mb.destroyed;
-			if (on && !mb.isOn) { mb.isOn = true; Send(mb, OnEnable); }
-			else if (!on && mb.isOn) { mb.isOn = false; Send(mb, OnDisable); }
+			bool activeAndEnabled = go.activeInHierarchy && mb.on && !mb.destroyed;
+			if (activeAndEnabled && !mb.isOn) { mb.isOn = true; Send(mb, OnEnable); }
+			else if (!activeAndEnabled && mb.isOn) { mb.isOn = false; Send(mb, OnDisable); }
 			if (!go.activeInHierarchy) StopCoroutines(mb, _ => true);
 		}
 
@@ -304,14 +304,14 @@ namespace UnityEngine
 		// ---- scenes ----
 		internal static void LoadScene(string name)
 		{
-			if (inFrame || loadingNow) { pendingScene = name; return; }
+			if (inFrame || inLoadScene) { pendingScene = name; return; }
 			var old = objects.Where(g => !g.destroyed && !g.IsAsset && g.transform.parentT is null && !g.keep).ToList();
-			loadingNow = loading = true;
+			inLoadScene = buildingScene = true;
 			try
 			{
 				bool ok;
 				try { ok = SceneBuilder != null && SceneBuilder(name); }
-				finally { loading = false; }
+				finally { buildingScene = false; }
 				if (!ok) { Console.WriteLine("Unknown scene: " + name); return; }
 				foreach (var g in old) DestroyNow(g);
 				CurrentScene = name;
@@ -319,7 +319,7 @@ namespace UnityEngine
 					if (!g.destroyed && !g.IsAsset)
 						foreach (var c in g.components.ToArray()) RefreshComponent(c);
 			}
-			finally { loadingNow = false; }
+			finally { inLoadScene = false; }
 		}
 
 		// ---- Instantiate: copy the object with its children and components ----

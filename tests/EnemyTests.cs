@@ -82,9 +82,9 @@ public class EnemyTests : Play
 	public void RangedEnemyShootsAtThePlayerInItsRange()
 	{
 		EnterLevel(1, 1);
-		var c = One<AttackTrigger>().aiChar;
+		var cleaver = One<AttackTrigger>().aiChar;
 		Do("wait 1.2");
-		foreach (var z in Ais.Where(z => z != c)) z.myTargetManager.range = 0.01f;
+		foreach (var z in Ais.Where(z => z != cleaver)) z.myTargetManager.range = 0.01f;
 		Do("hold UIManager OnHoldRight 8.6");	// past the attack trigger, into the cleaver's range; its first throw is let go
 		Until(() => !Live<Projectile>().Any(p => p.team == 1), "wait 0.02");
 		Projectile shot = null;
