@@ -13,13 +13,13 @@ public class AudioChannelItem{
 
 }
 public class AudioChannelManager : MonoBehaviour {
-	public static AudioChannelManager instacne;
+	public static AudioChannelManager instance;
 	public Dictionary<string, List<AudioChannelItem>> audioChannels = new Dictionary<string, List<AudioChannelItem>>();
 	public Dictionary<string, float> audioTime = new Dictionary<string, float>();
 	public float timeDelay = 1f;
 
 	public void Awake(){
-		instacne = this;
+		instance = this;
 	}
 
 	/// <summary>

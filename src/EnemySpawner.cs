@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class EnemySpawner : MonoBehaviour
 {
-	public static EnemySpawner instnace;
+	public static EnemySpawner instance;
 
 	public List<Transform> spawnPoints = new List<Transform> ();
 	public List<Transform> airPoint = new List<Transform> ();
@@ -23,7 +23,7 @@ public class EnemySpawner : MonoBehaviour
 
 	public void Awake ()
 	{
-		instnace = this;
+		instance = this;
 	}
 
 	public void Start ()

@@ -19,7 +19,7 @@ public class UnitSoundManager : MonoBehaviour {
 	public void PlayUnitSound(UnitSoundType type)
 	{
 		AudioClip clip = type == UnitSoundType.foot ? footClip : weaponClip;
-		if (AudioChannelManager.instacne.CanPlay(clip.name, limit, source, type == UnitSoundType.foot))
+		if (AudioChannelManager.instance.CanPlay(clip.name, limit, source, type == UnitSoundType.foot))
 		{
 			source.PlayOneShot(clip, PlayerPrefs.GetFloat("SFX", 1f));
 		}

@@ -33,7 +33,7 @@ public class EnemyTests : Play
 		Assert.Contains(spawned, z => z.myStats.characterType == Stats.CharacterType.air);
 		int ground = spawned.Count(z => z.counted);
 		Assert.Equal($"0/{ground}", GoalManager.instance.enemiesText.text);
-		Assert.Equal(new[] { "waterPoint", "waterPoint" }, EnemySpawner.instnace.transform.Cast<Transform>().Select(t => t.name));
+		Assert.Equal(new[] { "waterPoint", "waterPoint" }, EnemySpawner.instance.transform.Cast<Transform>().Select(t => t.name));
 
 		Until(() => X >= 41.5f, "hold UIManager OnHoldRight 0.05");
 		Assert.Equal(spawned.Count + 1, Ais.Length);

@@ -93,7 +93,7 @@ public class SaveAndServicesTests : Play
 		Do("UILevelReadyMenu OnClickPlay");
 		Do("wait 0.2");
 		Assert.Equal("music_Level_", Music.lastClip.name);
-		var channels = AudioChannelManager.instacne;
+		var channels = AudioChannelManager.instance;
 		Do("DestructablePlayerCharacter FootStep");
 		float stepped = channels.audioTime["sfx_step"];
 		Do("DestructablePlayerCharacter FootStep");
@@ -115,7 +115,7 @@ public class SaveAndServicesTests : Play
 	public void ChannelsRefuseAClipPastItsLimitOrTooSoonAndFreeItWhenItStops()
 	{
 		EnterLevel(1, 1);
-		var channels = AudioChannelManager.instacne;
+		var channels = AudioChannelManager.instance;
 		var clip = Resources.Load<AudioClip>("sfx_test");
 		AudioSource Playing() { var s = new GameObject("s").AddComponent<AudioSource>(); s.PlayOneShot(clip, 1f); return s; }
 		Assert.True(channels.CanPlay("boom", 2, Playing(), false));
